@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using UnityEngine;
+using CybeVo;
+
+namespace CryptoKing
+{
+    /// <summary>
+    /// Keeps one list of inactive instances per prefab, keyed by the prefab Transform itself.
+    /// </summary>
+    public class Pool : MonoBehaviour
+    {
+        #region Configuration Fields
+
+        [Header("Configuration Fields")]
+        [SerializeField]
+        private PoolDetail[] poolDetails;
+
+        #endregion
+
+        private Transform myTransform;
+        private Dictionary<Transform, List<Transform>> poolDictionary;
+
+        #region Public Methods
+
+        /// <summary>
+        /// A pooled item is taken from the front of its list, unparented and activated before it is
+        /// returned.
+        /// </summary>
+        public Transform Spawn(Transform prefab)
+        {
+            if (poolDictionary.ContainsKey(prefab))
+            {
+                var list = poolDictionary[prefab];
+
+                if (list.Count > 0)
+                {
+                    var item = list.First();
+                    list.RemoveAt(0);
+
+                    item.SetParent(null);
+                    item.gameObject.SetActive(true);
+
+                    return item;
+                }
+                else
+                {
+                    // A new instance is added to the list while it is still active and in use, so
+                    // the list holds live objects as well as idle ones.
+                    var newItem = Instantiate(prefab);
+                    list.Add(newItem);
+                    return newItem;
+                }
+            }
+
+            // A prefab with no PoolDetail gets a list here on its first spawn, and later despawns
+            // of it are then kept too.
+            var instantiatedPrefab = Instantiate(prefab);
+            var newList = new List<Transform>();
+            newList.Add(instantiatedPrefab);
+            poolDictionary.Add(prefab, newList);
+
+            return instantiatedPrefab;
+        }
+
+        public void Despawn(Transform prefab, Transform item)
+        {
+            if (poolDictionary.ContainsKey(prefab))
+            {
+                var list = poolDictionary[prefab];
+
+                // The detail is matched with Equals against the prefab, so the poolLimit check
+                // only takes effect when that comparison holds.
+                var detail = poolDetails.FindItemByLoopAscending(currentDetail => currentDetail.Equals(prefab));
+                // With the default poolLimit of -1, any count is at or above the limit, so every
+                // despawned item is destroyed.
+                if (detail != null && list.Count >= detail.poolLimit)
+                {
+                    Destroy(item.gameObject);
+                    return;
+                }
+
+                DisableItem(item);
+                list.Add(item);
+            }
+            else
+            {
+                // An item whose prefab was never pooled is destroyed rather than kept.
+                Destroy(item.gameObject);
+            }
+        }
+
+        #endregion
+
+        private void Awake()
+        {
+            myTransform = transform;
+
+            Initialize();
+        }
+
+        private void Initialize()
+        {
+            poolDictionary = new Dictionary<Transform, List<Transform>>();
+
+            poolDetails.ForEach(InitializePoolDetail);
+        }
+
+        private void InitializePoolDetail(PoolDetail detail)
+        {
+            // initialSpawnCount is capped at poolLimit, so a limit of -1 gives zero items at
+            // start.
+            var spawnCount = detail.initialSpawnCount <= detail.poolLimit ? detail.initialSpawnCount : detail.poolLimit;
+            var listItems = new List<Transform>();
+            for (int i = 0; i < spawnCount; i++)
+            {
+                var item = Instantiate(detail.prefab);
+                DisableItem(item);
+                listItems.Add(item);
+            }
+            poolDictionary.Add(detail.prefab, listItems);
+        }
+
+        private void DisableItem(Transform item)
+        {
+            // Idle items are parented under the pool and deactivated.
+            item.SetParent(myTransform);
+            item.gameObject.SetActive(false);
+        }
+    }
+
+    [System.Serializable]
+    public class PoolDetail
+    {
+        public Transform prefab;
+        public int initialSpawnCount;
+        public int poolLimit = -1;
+    }
+}

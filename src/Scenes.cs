@@ -1,0 +1,9 @@
+namespace CryptoKing
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class Scenes
+    {
+    }
+}

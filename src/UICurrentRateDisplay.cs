@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace CryptoKing
+{
+    public class UICurrentRateDisplay : MonoBehaviour
+    {
+        [SerializeField]
+        private string currentRate;
+
+        [SerializeField]
+        private CybeVo.StringReference activeRateID;
+
+        [SerializeField]
+        private CybeVo.UnityEventWithStringParams OnDisplayUpdated;
+
+
+
+        /// <summary>
+        /// Builds a line in the form rate = 1 ID, for example "0.034 = 1 BTC".
+        /// </summary>
+        public void UpdateDisplay (string currentRate)
+        {
+            var displayText = string.Empty;
+            this.currentRate = currentRate;
+
+            displayText = currentRate + " = 1 " + this.activeRateID.Value;
+
+            this.OnDisplayUpdated?.Invoke (displayText);
+        }
+    }
+}
