@@ -17,6 +17,11 @@ namespace CryptoKing
         public UnityEvent onAuthenticationSuccess = null;
         public UnityEvent onAuthenticationFailed = null;
 
+        private void Awake()
+        {
+            GooglePlayGames.PlayGamesPlatform.Activate();
+        }
+
         public void SignIn()
         {
             if (!Social.localUser.authenticated)

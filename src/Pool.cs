@@ -44,10 +44,8 @@ namespace CryptoKing
                 }
                 else
                 {
-                    // A new instance is added to the list while it is still active and in use, so
-                    // the list holds live objects as well as idle ones.
+                    // A new instance is handed out without being listed; Despawn lists it when idle.
                     var newItem = Instantiate(prefab);
-                    list.Add(newItem);
                     return newItem;
                 }
             }
@@ -56,7 +54,6 @@ namespace CryptoKing
             // of it are then kept too.
             var instantiatedPrefab = Instantiate(prefab);
             var newList = new List<Transform>();
-            newList.Add(instantiatedPrefab);
             poolDictionary.Add(prefab, newList);
 
             return instantiatedPrefab;
@@ -68,9 +65,8 @@ namespace CryptoKing
             {
                 var list = poolDictionary[prefab];
 
-                // The detail is matched with Equals against the prefab, so the poolLimit check
-                // only takes effect when that comparison holds.
-                var detail = poolDetails.FindItemByLoopAscending(currentDetail => currentDetail.Equals(prefab));
+                // The detail whose prefab is this prefab sets the poolLimit.
+                var detail = poolDetails.FindItemByLoopAscending(currentDetail => currentDetail.prefab == prefab);
                 // With the default poolLimit of -1, any count is at or above the limit, so every
                 // despawned item is destroyed.
                 if (detail != null && list.Count >= detail.poolLimit)

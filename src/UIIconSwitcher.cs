@@ -64,7 +64,7 @@ namespace CryptoKing
         private void ActiveCryptoUpdated(string id)
         {
             // The id must exist in the collection, since its icon is read directly.
-            CurrencyData data = currencyCollection[id];
+            CurrencyDetail data = currencyCollection[id];
             this.iconImage.sprite = data.icon;
         }
 

@@ -1,0 +1,6 @@
+namespace CybeVo
+{
+    public class StringVariable : ScriptableVariable<string>
+    {
+    }
+}

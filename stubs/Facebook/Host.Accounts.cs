@@ -1,0 +1,73 @@
+// Stand-in host part for Facebook and PlayFab: the accounts signed in on the device, the server's players and friends.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Facebook.Unity;
+using PlayFab;
+
+namespace StandIns
+{
+    public static partial class Host
+    {
+        // Signs a Facebook account in on the device (the token it holds is what PlayFab is given), current or not.
+        public static void SignInFacebook(string userId, string name, string token, bool makeCurrent = true)
+        {
+            AccessToken account = new AccessToken(userId, name, token);
+            AccessToken.accounts[token] = account;
+            if (makeCurrent)
+                AccessToken.CurrentAccessToken = account;
+        }
+
+        // Makes the signed-in account with this token current; null leaves no current account.
+        public static void SetCurrentFacebookAccount(string token)
+        {
+            if (token != null && AccessToken.Find(token) == null)
+                throw new ArgumentException("No Facebook account signed in with token " + token);
+            AccessToken.CurrentAccessToken = AccessToken.Find(token);
+        }
+
+        // Every Graph API query the game sent, in order.
+        public static IReadOnlyList<string> FacebookQueries
+        {
+            get { return FB.queries; }
+        }
+
+        // The server's friends of a player, by Facebook user id.
+        public static void SetPlayFabFriends(string facebookUserId, params string[] friendFacebookUserIds)
+        {
+            PlayFabClientAPI.friends[facebookUserId] = new HashSet<string>(friendFacebookUserIds);
+        }
+
+        // Stores a statistic for the player linked to a signed-in Facebook account, creating the player if needed.
+        public static void SetPlayFabStatistic(string facebookUserId, string statisticName, int value)
+        {
+            AccessToken account = AccessToken.accounts.Values.FirstOrDefault(a => a.UserId == facebookUserId);
+            if (account == null)
+                throw new ArgumentException("No Facebook account signed in with user id " + facebookUserId);
+            PlayFabClientAPI.Player player = PlayFabClientAPI.Find(facebookUserId) ?? PlayFabClientAPI.Add(facebookUserId);
+            player.FacebookName = account.Name;
+            player.Statistics[statisticName] = value;
+        }
+
+        // The PlayFabId of the player linked to a Facebook account; null when it has none.
+        public static string PlayFabIdOf(string facebookUserId)
+        {
+            PlayFabClientAPI.Player player = PlayFabClientAPI.Find(facebookUserId);
+            return player == null ? null : player.PlayFabId;
+        }
+
+        // A player's stored statistic; null when the player or the value is missing.
+        public static int? PlayFabStatistic(string facebookUserId, string statisticName)
+        {
+            PlayFabClientAPI.Player player = PlayFabClientAPI.Find(facebookUserId);
+            int value;
+            return player != null && player.Statistics.TryGetValue(statisticName, out value) ? value : (int?)null;
+        }
+
+        // How many UpdatePlayerStatistics calls the server received.
+        public static int PlayFabStatisticUpdateCount
+        {
+            get { return PlayFabClientAPI.statisticUpdates; }
+        }
+    }
+}

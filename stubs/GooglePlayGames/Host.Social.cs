@@ -1,0 +1,50 @@
+// Stand-in host part for Google Play Games: the achievements the console defines, the device's account, sign-in outcome.
+using GooglePlayGames;
+using UnityEngine;
+
+namespace StandIns
+{
+    public static partial class Host
+    {
+        // Defines (or redefines) an achievement as the Play Games console would.
+        public static void DefinePlayGamesAchievement(string id, string title, string achievedDescription, string unachievedDescription, bool hidden = false, Texture2D image = null)
+        {
+            PlayGamesPlatform.definitions.RemoveAll(d => d.id == id);
+            PlayGamesPlatform.definitions.Add(new PlayGamesPlatform.AchievementDescription
+            {
+                id = id, title = title, achievedDescription = achievedDescription,
+                unachievedDescription = unachievedDescription, hidden = hidden, image = image
+            });
+        }
+
+        // The Google account on the device ("player" by default); a change signs the old one out.
+        public static void SetPlayGamesAccount(string playerId)
+        {
+            if (PlayGamesPlatform.account != playerId)
+                PlayGamesPlatform.signedIn = false;
+            PlayGamesPlatform.account = playerId;
+        }
+
+        public static void SetPlayGamesSignInFails(bool fails)
+        {
+            PlayGamesPlatform.signInFails = fails;
+        }
+
+        public static bool PlayGamesSignedIn
+        {
+            get { return PlayGamesPlatform.signedIn; }
+        }
+
+        // The percent stored for an achievement of a player (the device's account when null); null when never reported.
+        public static double? PlayGamesProgress(string achievementId, string playerId = null)
+        {
+            double percent;
+            return PlayGamesPlatform.Progress(playerId ?? PlayGamesPlatform.account).TryGetValue(achievementId, out percent) ? percent : (double?)null;
+        }
+
+        public static int ShowAchievementsUICount
+        {
+            get { return PlayGamesPlatform.showUICount; }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in host part for Spine: the animation durations a skeleton's data would hold.
+using System;
+using Spine;
+
+namespace StandIns
+{
+    public static partial class Host
+    {
+        // Sets how long the named animation plays, in seconds.
+        public static void SetSpineAnimationDuration(string animationName, float seconds)
+        {
+            if (seconds < 0f)
+            {
+                throw new ArgumentOutOfRangeException(nameof(seconds));
+            }
+            AnimationDurations.ByName[animationName] = seconds;
+        }
+
+        // Sets the duration of every animation not set by name (1 second at start).
+        public static void SetSpineDefaultDuration(float seconds)
+        {
+            if (seconds < 0f)
+            {
+                throw new ArgumentOutOfRangeException(nameof(seconds));
+            }
+            AnimationDurations.Default = seconds;
+        }
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in host entry (engine services part): delivers input, device state, remote settings and pause to the Unity stand-ins.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace StandIns
+{
+    public static partial class Host
+    {
+        // A touch for the current frame (read by Update through Input.GetTouch; gone after the frame).
+        public static void Touch(Vector2 position, TouchPhase phase = TouchPhase.Began, int fingerId = 0)
+        {
+            Input.AddTouch(new UnityEngine.Touch { position = position, phase = phase, fingerId = fingerId });
+        }
+
+        // A button pressed down in the current frame (Input.GetButtonDown(name) is true for this frame only).
+        public static void PressButton(string buttonName)
+        {
+            Input.PressButton(buttonName);
+        }
+
+        // The mouse stays where it was put until moved again.
+        public static void SetMousePosition(Vector3 position)
+        {
+            Input.mousePosition = position;
+        }
+
+        // Moves the mouse and presses the button in the current frame.
+        public static void Click(Vector3 position, string buttonName = "Fire1")
+        {
+            SetMousePosition(position);
+            PressButton(buttonName);
+        }
+
+        public static void SetReachability(NetworkReachability reachability)
+        {
+            Application.internetReachability = reachability;
+        }
+
+        public static void SetIdentifier(string identifier)
+        {
+            Application.identifier = identifier;
+        }
+
+        // Sets one remote value (null removes it), then raises RemoteSettings.Updated.
+        public static void SetRemoteSetting(string key, string value)
+        {
+            RemoteSettings.Apply(new[] { new KeyValuePair<string, string>(key, value) });
+        }
+
+        // Sets several remote values, then raises RemoteSettings.Updated once.
+        public static void SetRemoteSettings(IDictionary<string, string> values)
+        {
+            RemoteSettings.Apply(values);
+        }
+
+        // Sends OnApplicationPause(paused) to every live MonoBehaviour that has it.
+        public static void ApplicationPause(bool paused)
+        {
+            SendMessageToAll("OnApplicationPause", paused);
+        }
+
+        // The names of the scenes SceneManager has loaded, in load order.
+        public static IReadOnlyList<string> LoadedScenes
+        {
+            get { return SceneManager.LoadedScenes; }
+        }
+
+        // Makes UnityEngine.Random repeatable (until Host.Reset).
+        public static void SeedRandom(int seed)
+        {
+            UnityEngine.Random.Seed(seed);
+        }
+    }
+}
