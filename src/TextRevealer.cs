@@ -83,13 +83,12 @@ namespace CryptoKing
         // This keeps being the same, but we have to get the subsequent sentence each time (or the last)
         private IEnumerator Reveal()
         {
-            // The loop stops before the last index, yet GetParagraphEnd can reach it, so the final
-            // chunk still reveals.
+            // Runs until the last index is revealed, also when a pause mark stops a chunk just before it.
             int maxIndex = originalString.Length - 1;
             isRevealing = true;
             onRevealBegin?.Invoke();
 
-            while (revealedCharacters < maxIndex)
+            while (revealedCharacters <= maxIndex)
             {
                 KeyValuePair<int, float> paragraphEnd = GetParagraphEnd(revealedCharacters, maxIndex);
                 // Starts fadeLength behind so the faded tail enters smoothly from the chunk start.

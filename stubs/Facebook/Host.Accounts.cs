@@ -38,17 +38,6 @@ namespace StandIns
             PlayFabClientAPI.friends[facebookUserId] = new HashSet<string>(friendFacebookUserIds);
         }
 
-        // Stores a statistic for the player linked to a signed-in Facebook account, creating the player if needed.
-        public static void SetPlayFabStatistic(string facebookUserId, string statisticName, int value)
-        {
-            AccessToken account = AccessToken.accounts.Values.FirstOrDefault(a => a.UserId == facebookUserId);
-            if (account == null)
-                throw new ArgumentException("No Facebook account signed in with user id " + facebookUserId);
-            PlayFabClientAPI.Player player = PlayFabClientAPI.Find(facebookUserId) ?? PlayFabClientAPI.Add(facebookUserId);
-            player.FacebookName = account.Name;
-            player.Statistics[statisticName] = value;
-        }
-
         // The PlayFabId of the player linked to a Facebook account; null when it has none.
         public static string PlayFabIdOf(string facebookUserId)
         {

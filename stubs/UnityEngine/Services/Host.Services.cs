@@ -65,11 +65,5 @@ namespace StandIns
         {
             get { return SceneManager.LoadedScenes; }
         }
-
-        // Makes UnityEngine.Random repeatable (until Host.Reset).
-        public static void SeedRandom(int seed)
-        {
-            UnityEngine.Random.Seed(seed);
-        }
     }
 }

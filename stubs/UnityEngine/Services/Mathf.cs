@@ -55,11 +55,6 @@ namespace UnityEngine
             Host.RegisterReset(() => source = new System.Random());
         }
 
-        internal static void Seed(int seed)
-        {
-            source = new System.Random(seed);
-        }
-
         // min included, max excluded; when max < min the result lies in (max, min].
         public static int Range(int min, int max)
         {
