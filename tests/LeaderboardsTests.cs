@@ -103,9 +103,8 @@ namespace Tests
         public void FacebookLoginStoresPlayFabIdThenRaisesSuccessAndRefusedTokenRaisesFailed()
         {
             Host.Activate(root);
-            Host.SignInFacebook("me", "Me", "tme");
-            // A token the server does not know (as an expired one).
-            Host.Set(AccessToken.CurrentAccessToken, "<TokenString>k__BackingField", "expired");
+            Host.SignInFacebook("me", "Me", "expired");
+            Host.RevokeFacebookToken("expired");
             auth.AuthenticateWithFacebook();
             Host.Frame();
             Assert.Equal(new[] { "failed" }, log);

@@ -18,12 +18,10 @@ namespace StandIns
                 AccessToken.CurrentAccessToken = account;
         }
 
-        // Makes the signed-in account with this token current; null leaves no current account.
-        public static void SetCurrentFacebookAccount(string token)
+        // Revokes a token at Facebook: the device keeps holding it, but the server refuses it from then on.
+        public static void RevokeFacebookToken(string token)
         {
-            if (token != null && AccessToken.Find(token) == null)
-                throw new ArgumentException("No Facebook account signed in with token " + token);
-            AccessToken.CurrentAccessToken = AccessToken.Find(token);
+            AccessToken.accounts.Remove(token);
         }
 
         // Every Graph API query the game sent, in order.

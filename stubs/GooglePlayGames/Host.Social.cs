@@ -17,14 +17,6 @@ namespace StandIns
             });
         }
 
-        // The Google account on the device ("player" by default); a change signs the old one out.
-        public static void SetPlayGamesAccount(string playerId)
-        {
-            if (PlayGamesPlatform.account != playerId)
-                PlayGamesPlatform.signedIn = false;
-            PlayGamesPlatform.account = playerId;
-        }
-
         public static void SetPlayGamesSignInFails(bool fails)
         {
             PlayGamesPlatform.signInFails = fails;

@@ -25,13 +25,6 @@ namespace StandIns
             Input.mousePosition = position;
         }
 
-        // Moves the mouse and presses the button in the current frame.
-        public static void Click(Vector3 position, string buttonName = "Fire1")
-        {
-            SetMousePosition(position);
-            PressButton(buttonName);
-        }
-
         public static void SetReachability(NetworkReachability reachability)
         {
             Application.internetReachability = reachability;
@@ -46,12 +39,6 @@ namespace StandIns
         public static void SetRemoteSetting(string key, string value)
         {
             RemoteSettings.Apply(new[] { new KeyValuePair<string, string>(key, value) });
-        }
-
-        // Sets several remote values, then raises RemoteSettings.Updated once.
-        public static void SetRemoteSettings(IDictionary<string, string> values)
-        {
-            RemoteSettings.Apply(values);
         }
 
         // Sends OnApplicationPause(paused) to every live MonoBehaviour that has it.

@@ -13,17 +13,6 @@ namespace StandIns
             EventSystem.SetPointerOver(pointerId, over);
         }
 
-        /// <summary>Returns EventSystem.current, first creating an active "EventSystem" object when there is none.</summary>
-        public static EventSystem EnsureEventSystem()
-        {
-            if (EventSystem.current == null)
-            {
-                var go = Create("EventSystem", typeof(EventSystem));
-                Activate(go);
-            }
-            return EventSystem.current;
-        }
-
         /// <summary>Sets the world units one screen pixel spans in camera.ScreenToWorldPoint (1 by default).</summary>
         public static void SetScreenToWorldScale(Camera camera, float unitsPerPixel)
         {
