@@ -34,10 +34,7 @@ namespace Tests
 
         private T Child<T>(string name, params object[] fields) where T : Component
         {
-            T component = Host.Create(name, root, typeof(RectTransform), typeof(T)).GetComponent<T>();
-            for (int i = 0; i < fields.Length; i += 2)
-                Host.Set(component, (string)fields[i], fields[i + 1]);
-            return component;
+            return Host.Set(Host.Create(name, root, typeof(RectTransform), typeof(T)).GetComponent<T>(), fields);
         }
 
         private static double P(string id)

@@ -43,15 +43,8 @@ namespace Tests
             C<LeaderboardsCoinUpdater>(root, "currency", coins, "leaderboards", global);
         }
 
-        static T S<T>(T c, params object[] f)
-        {
-            for (int i = 0; i < f.Length; i += 2)
-                Host.Set(c, (string)f[i], f[i + 1]);
-            return c;
-        }
-
         static T C<T>(GameObject parent, params object[] f) where T : Component =>
-            S(Host.Create(typeof(T).Name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>(), f);
+            Host.Set(Host.Create(typeof(T).Name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>(), f);
 
         static RectTransform Rt(Component c) => (RectTransform)c.transform;
 
@@ -64,7 +57,7 @@ namespace Tests
             var pic = C<RankingAvatarLoader>(row.gameObject, "avatarCache", Host.Asset<PlayerAvatarCache>(),
                 "graphAPIQuery", "{0}/picture?width={1}&height={2}");
             Rt(pic).sizeDelta = new Vector2(64, 32);
-            S(row, "avatarLoader", pic, "positionContainerImage", C<Image>(row.gameObject), "positionText", C<TextMeshProUGUI>(row.gameObject),
+            Host.Set(row, "avatarLoader", pic, "positionContainerImage", C<Image>(row.gameObject), "positionText", C<TextMeshProUGUI>(row.gameObject),
                 "displayNameText", C<TextMeshProUGUI>(row.gameObject), "coinsText", C<TextMeshProUGUI>(row.gameObject));
             var view = C<RankingScrollViewController>(root);
             Rt(view).sizeDelta = new Vector2(300, 500);
@@ -72,7 +65,7 @@ namespace Tests
                 "globalLeaderboards", global, "friendsLeaderboards", friends, "configurationCollection",
                 Host.Asset<RankingDisplayConfigurationCollection>("configurations", new[] { Cfg(1, Color.red), Cfg(2, Color.green) },
                     "defaultConfiguration", Cfg(0, Blue)));
-            S(view, "contentController", content);
+            Host.Set(view, "contentController", content);
             Host.Activate(root);
             Host.Frame();
             return content;

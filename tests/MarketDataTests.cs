@@ -93,10 +93,7 @@ namespace Tests
 
         private static T Add<T>(GameObject root, params object[] fields) where T : Component
         {
-            T component = Host.Create(typeof(T).Name, root, typeof(T)).GetComponent<T>();
-            for (int i = 0; i < fields.Length; i += 2)
-                Host.Set(component, (string)fields[i], fields[i + 1]);
-            return component;
+            return Host.Set(Host.Create(typeof(T).Name, root, typeof(T)).GetComponent<T>(), fields);
         }
 
         // The market screen: fetcher, history graph, live graph with its marker, rate display.

@@ -37,15 +37,8 @@ public class PortfolioTests : HostTest
         root = Host.Create("Screen");
     }
 
-    static T S<T>(T c, params object[] f)
-    {
-        for (int i = 0; i < f.Length; i += 2)
-            Host.Set(c, (string)f[i], f[i + 1]);
-        return c;
-    }
-
     static T C<T>(GameObject parent, params object[] f) where T : Component =>
-        S(Host.Create(typeof(T).Name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>(), f);
+        Host.Set(Host.Create(typeof(T).Name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>(), f);
 
     static UnityEventWithStringParams On(object c, string f) => Host.Get<UnityEventWithStringParams>(c, f);
     static RectTransform Rt(Component c) => (RectTransform)c.transform;
@@ -57,18 +50,18 @@ public class PortfolioTests : HostTest
     {
         GameObject prefab = Host.Prefab("Row", typeof(RectTransform), typeof(Row));
         Rt(prefab.transform).sizeDelta = new Vector2(300, 100);
-        var row = S(prefab.GetComponent<Row>(), "amountDisplayFormat", "{0} {1}",
+        var row = Host.Set(prefab.GetComponent<Row>(), "amountDisplayFormat", "{0} {1}",
             "currentValueDisplayFormat", "{0}", "liveDataCollection", rates);
         foreach (string f in Texts)
-            S(row, f, C<TextMeshProUGUI>(prefab));
-        S(row, "urlButtonImage", C<Image>(prefab), "portImage", C<Image>(prefab));
+            Host.Set(row, f, C<TextMeshProUGUI>(prefab));
+        Host.Set(row, "urlButtonImage", C<Image>(prefab), "portImage", C<Image>(prefab));
         row.onSwitchToItem.AddListener(portfolio.SwitchGraph);
 
         GameObject view = Host.Create("Scroll", root, typeof(RectTransform), typeof(ScrollRect), typeof(PortfolioScrollViewController));
         Rt(view.transform).sizeDelta = new Vector2(300, 150);
         var content = C<PortfolioContentViewController>(view, "itemFocusDuration", 0.5f, "itemSpacing", 10f, "itemGrowSize", 50f,
             "showPortfolioEmptyDelay", 1f, "portfolioContentItemPrefab", row, "currencyCollection", coins, "wallet", wallet);
-        S(view.GetComponent<PortfolioScrollViewController>(), "contentController", content);
+        Host.Set(view.GetComponent<PortfolioScrollViewController>(), "contentController", content);
         return content;
     }
 

@@ -22,10 +22,7 @@ namespace Tests
         private static EffectsSpawner Spawner(GameObject root, params object[] fields)
         {
             GameObject go = Host.Create("Effects", root, typeof(EffectsSpawner));
-            EffectsSpawner s = Host.Set(go.GetComponent<EffectsSpawner>(), "myPool", go.GetComponent<Pool>());
-            for (int i = 0; i < fields.Length; i += 2)
-                Host.Set(s, (string)fields[i], fields[i + 1]);
-            return s;
+            return Host.Set(Host.Set(go.GetComponent<EffectsSpawner>(), "myPool", go.GetComponent<Pool>()), fields);
         }
 
         private static HandsController Typing(GameObject go)

@@ -48,10 +48,7 @@ public class TradingTests : HostTest
 
     T C<T>(params object[] f) where T : Component
     {
-        var c = Host.Create(typeof(T).Name, root, typeof(RectTransform), typeof(T)).GetComponent<T>();
-        for (int i = 0; i < f.Length; i += 2)
-            Host.Set(c, (string)f[i], f[i + 1]);
-        return c;
+        return Host.Set(Host.Create(typeof(T).Name, root, typeof(RectTransform), typeof(T)).GetComponent<T>(), f);
     }
 
     SellManager Seller(string soldEvent = "OnCurrencyPurchased") => C<SellManager>("currentCost", cost, "currentCount", count, "cryptoWalletCount", held,
