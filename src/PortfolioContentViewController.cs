@@ -57,7 +57,7 @@ namespace CryptoKing
             int itemsCount = this.wallet.Count;
             if (itemsCount > 0)
             {
-                float height = this.itemHeight * itemsCount;
+                float height = (this.itemHeight + this.itemSpacing) * itemsCount;
                 float finalHeight = height > contentSize.y ? height : contentSize.y;
                 this.myTransform.SetInsetAndSizeFromParentEdge (RectTransform.Edge.Top, 0, finalHeight);
                 this.items = new PortfolioContentViewItemController [itemsCount];
@@ -175,13 +175,13 @@ namespace CryptoKing
         }
 
         /// <summary>
-        /// Height is (row + spacing) per row plus the offset, but never less than the current
-        /// window height.
+        /// Height is (row + spacing) per row plus the offset, but never less than the viewport
+        /// height.
         /// </summary>
         private void CalculateSizeAndResizeContent (float offsetSpacing = 0f)
         {
             var itemCount = this.items.Length;
-            var windowHeight = this.myTransform.rect.height;
+            var windowHeight = this.defaultContentSize.y;
             var contentHeight = (this.itemHeight + this.itemSpacing) * itemCount + offsetSpacing;
 
             float targetHeight = contentHeight > windowHeight ? contentHeight : windowHeight;

@@ -83,7 +83,7 @@ namespace CryptoKing
 		}
 
 		/// <summary>
-		/// When the coin is absent, only the price is reset to 0; the count keeps its last value.
+		/// When the coin is absent, both the count and the price are reset to 0.
 		/// </summary>
 		public void UpdateCryptoWalletCount()
 		{
@@ -100,6 +100,7 @@ namespace CryptoKing
 				}
 				else
 				{
+					cryptoWalletCount.SetValueWithNotification(0);
 					cryptoWalletPrice.SetValueWithNotification(0);
 				}
 			}

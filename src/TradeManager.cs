@@ -124,8 +124,7 @@ namespace CryptoKing
 		}
 
 		/// <summary>
-		/// The wallet lookup below happens before any holding check, so it runs for coins never
-		/// bought.
+		/// A coin never bought counts as 0 held, so selling it fails as insufficient funds.
 		/// </summary>
 		public void Sell(string cryptoID, float amount)
 		{
@@ -141,7 +140,7 @@ namespace CryptoKing
 			currentRate = data.Rate;
 
 			float amountAsCash = amount * currentRate;
-			float cryptoWalletAmount = wallet[cryptoID].TotalAmount;
+			float cryptoWalletAmount = wallet.ContainsItem(cryptoID) ? wallet[cryptoID].TotalAmount : 0;
 
 			// Selling exactly the amount held is allowed; the receipt records a negative amount.
 			if (currentRate > 0 && amount <= cryptoWalletAmount)

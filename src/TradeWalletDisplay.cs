@@ -64,8 +64,8 @@ namespace CryptoKing
                 }
                 else
                 {
-                    // Cryptos not held show the configured placeholder texts; currentAmount keeps
-                    // its previous value.
+                    // Cryptos not held show the configured placeholder texts and hold 0.
+                    currentAmount = 0;
                     amountText.SetText(cryptoID + " " + defaultAmount);
                     valueText.SetText(defaultCost);
                 }

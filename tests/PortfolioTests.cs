@@ -91,7 +91,8 @@ public class PortfolioTests : HostTest
         Switcher(true);
         var rows = Load(content);
 
-        Assert.Equal(200f, Rt(content).rect.height);
+        // The content reaches the last row's end (2 rows and their spacing).
+        Assert.Equal(220f, Rt(content).rect.height);
         Assert.Equal(new[] { 10f, 100f, 120f, 100f }, Layout(rows));
         string[] T(int i) => Texts.Select(f => Host.Get<TextMeshProUGUI>(rows[i], f).text).ToArray();
         Assert.Equal(new[] { "Bitcoin", "BTC " + 2f.ToString("N2"), 256f.ToString("C0"), 1024f.ToString("N2"), 1f.ToString("P1") }, T(0));
@@ -124,6 +125,7 @@ public class PortfolioTests : HostTest
         rows[0].TriggerItemSelected();
         Host.RunFor(0.55f);
         Assert.Equal(new[] { 10f, 100f, 120f, 100f }, Layout(rows));
+        Assert.Equal(220f, Rt(content).rect.height);
     }
 
     [Fact]

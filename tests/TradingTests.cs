@@ -182,6 +182,10 @@ public class TradingTests : HostTest
         // Average cost: plain mean of stored cost and sell rate.
         Assert.Equal(768f, wallet["BTC"].AverageCost);
         Assert.Equal(new[] { "buy " + -1024f, "done", "sell 512", "done" }, log);
+        // Switching to a coin not held shows a count of 0 as well.
+        coin.SetValue("ETH");
+        seller.UpdateCost();
+        Assert.Equal(0f, held.Value);
     }
 
     [Fact]
@@ -210,6 +214,11 @@ public class TradingTests : HostTest
         seller.UpdateCost();
         Assert.Single(fractions);
         Assert.Equal(0f, price.Value);
+        // Selling a coin never bought fails the same way, trading nothing.
+        trade.Sell("ETH", 0.01f);
+        Assert.Equal("Insufficient Funds.", log[^1]);
+        Assert.False(wallet.ContainsItem("ETH"));
+        Assert.Equal(1024f, coins.Value);
     }
 
     [Fact]
@@ -230,5 +239,8 @@ public class TradingTests : HostTest
         display.ShowTradeWallet("ETH");
         Assert.Equal("ETH 0", amount.text);
         Assert.Equal("-", value.text);
+        // The next refresh values the coin shown, not the BTC amount shown before.
+        rates.UpdateGraphDataCollection(Feed, 60f);
+        Assert.Equal(0f.ToString("C"), value.text);
     }
 }
