@@ -109,17 +109,10 @@ namespace CryptoKing
 
 		private void OnAchievementsDescriptionUpdated(IAchievementDescription[] achievementDescriptions)
 		{
-			int length = achievementDescriptions.Length;
-			if (length > 0)
-			{
-				// Hidden descriptions leave null slots in the array.
-				items = new AchievementsContentViewItemController[length];
-				achievementDescriptions.LoopAscending((index, description) =>
-				{
-					if (!description.hidden)
-						items[index] = SpawnItem(description);
-				});
-			}
+			// The previous load's rows go; hidden descriptions get no row, and an empty load
+			// (signed out) leaves no rows.
+			DespawnItems();
+			items = Array.ConvertAll(Array.FindAll(achievementDescriptions, description => !description.hidden), SpawnItem);
 		}
 
 		/// <summary>

@@ -71,8 +71,9 @@ namespace Tests
             tutorial = Host.Asset<BoolVariable>();
             data = Host.Asset<AchievementsData>("items", ids.Select(id => new AchievementsItem { id = id, isSynced = true }).ToArray());
             achievements = Host.Asset<Achievements>("data", data, "tutorialOngoing", tutorial);
+            // The achievement named "hidden" is defined hidden.
             foreach (string id in ids)
-                Host.DefinePlayGamesAchievement(id, "T" + id, "done " + id, "todo " + id, false, new Texture2D(1, 1) { name = "img" + id });
+                Host.DefinePlayGamesAchievement(id, "T" + id, "done " + id, "todo " + id, id == "hidden", new Texture2D(1, 1) { name = "img" + id });
             root = Host.Create("Root");
             auth = Child<AchievementsAuthentication>("Auth", "showSignInDelay", 9f);
         }
@@ -263,12 +264,10 @@ namespace Tests
                 Tuple.Create("displayNameText", typeof(TextMeshProUGUI)), Tuple.Create("descriptionText", typeof(TextMeshProUGUI)) })
                 Host.Set(item, part.Item1, Host.Create(part.Item1, row, typeof(RectTransform), part.Item2).GetComponent(part.Item2));
 
-            // The view listens before the content, whose update reads rows that a signed-out load never made.
+            // The content listens before the view controller.
             list = Element("List");
             overlay = Element("Overlay");
             error = Element("Error");
-            AchievementsViewController view = Child<AchievementsViewController>("View", "achievementsElement", list, "loadingOverlayElement", overlay,
-                "errorElement", error, "achievements", achievements);
             AchievementsScrollViewController scroll = Child<AchievementsScrollViewController>("Scroll");
             Host.Add<ScrollRect>(scroll.gameObject);
             scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(300, height);
@@ -276,7 +275,8 @@ namespace Tests
             content = contentObject.GetComponent<RectTransform>();
             Host.Set(scroll, "contentController", Host.Set(Host.Set(Host.Set(Host.Set(contentObject.GetComponent<AchievementsContentViewController>(),
                 "itemSpacing", 10f), "achievementsContentItemPrefab", item), "achievements", achievements), "data", data));
-            return view;
+            return Child<AchievementsViewController>("View", "achievementsElement", list, "loadingOverlayElement", overlay,
+                "errorElement", error, "achievements", achievements);
         }
 
         private string Shown()
@@ -295,9 +295,9 @@ namespace Tests
         }
 
         [Fact]
-        public void ListSpawnsARowPerDescriptionSortsAndStacksThemThenShowsAfterASecond()
+        public void ListSpawnsARowPerVisibleDescriptionSortsAndStacksThemThenShowsAfterASecond()
         {
-            AchievementsViewController view = ListScene(300, "a", "b", "c");
+            AchievementsViewController view = ListScene(300, "a", "hidden", "b", "c");
             Start(true);
             achievements.ReportProgress("a", 25);
             achievements.ReportProgress("b");
@@ -315,6 +315,12 @@ namespace Tests
             Assert.Equal("overlay ", Shown());
             Host.RunFor(0.15f);
             Assert.Equal("list ", Shown());
+
+            // Reopening: the new rows replace the previous load's.
+            view.ShowAchievements();
+            achievements.LoadAchievementsDescription();
+            Host.Frame();
+            Assert.Equal(new[] { "Tb/done b/imgb/0/10/100", "Ta/todo a/imga/0.75/120/100", "Tc/todo c/imgc/1/230/100" }, Rows());
 
             achievements.ShowAchievementsUI();
             Assert.Equal(1, Host.ShowAchievementsUICount);
