@@ -50,9 +50,8 @@ namespace Example
 
             InputDetectionProcessor input = Host.Create("Input", Root, typeof(InputDetectionProcessor)).GetComponent<InputDetectionProcessor>();
             Host.Set(input, "inputDetectionEvents", InputEvents);
-            // The click counter: every detected tap adds one click.
-            Host.Get<UnityEventWithVector3Params>(input, "onInputDetected")
-                .AddListener(position => ClickCount.SetValueWithNotification(ClickCount.Value + 1));
+            // The click counter: every detected tap adds one click (the scene's call with a fixed argument of 1).
+            Host.Get<UnityEventWithVector3Params>(input, "onInputDetected").AddListener(position => ClickCount.AddValueWithNotification(1));
 
             GameObject rigObject = Host.Create("MiningRig", Root, typeof(MiningRigDataSyncer), typeof(CurrencyModifier), typeof(MiningRig));
             Host.Set(rigObject.GetComponent<MiningRigDataSyncer>(), "rigData", RigData);
@@ -66,7 +65,7 @@ namespace Example
             Host.Set(Rig, "data", RigData);
             Rig.onMiningSuccess.AddListener(modifier.AddCoins);
             Rig.onMiningProgressUpdate.AddListener(Progress.Add);
-            Rig.onUpgradeSuccess.AddListener(() => RigLevel.SetValueWithNotification(RigLevel.Value + 1));
+            Rig.onUpgradeSuccess.AddListener(() => RigLevel.AddValueWithNotification(1));
 
             GameObject button = Host.Create("UpgradeButton", Root, typeof(Button), typeof(TextMeshProUGUI), typeof(RigUpgradeButtonController));
             UpgradeButton = button.GetComponent<RigUpgradeButtonController>();

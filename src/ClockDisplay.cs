@@ -56,17 +56,15 @@ namespace CryptoKing
         }
 
         /// <summary>
-        /// On pause (status true) the display coroutine is started again; on resume it is stopped.
+        /// On pause (status true) the display coroutine stops; on resume (also sent once at start-up)
+        /// the running one is replaced, so the current time shows at once.
         /// </summary>
         private void OnApplicationPause(bool status)
         {
-            if (status)
+            StopCoroutine(displayTimeCoroutine);
+            if (!status)
             {
                 displayTimeCoroutine = StartCoroutine(DisplayTime());
-            }
-            else
-            {
-                StopCoroutine(displayTimeCoroutine);
             }
         }
 

@@ -76,9 +76,10 @@ namespace CryptoKing
             // progress.
             if(count > 0)
             {
-                // Progress is the remainder over a fixed 9, for example count 13 with 10 clicks to
-                // earn gives 3/9. A zero clickCountToEarn throws.
-                float progress = (count % clickCountToEarn) / 9f;
+                // Progress is the remainder over the clicks before a payout, for example count 13
+                // with 10 clicks to earn gives 3/9, so it reaches 1 on the tap before each payout.
+                // A zero clickCountToEarn throws.
+                float progress = (count % clickCountToEarn) / (float)Mathf.Max(clickCountToEarn - 1, 1);
                 if(progress == 0f)
                 {
                     // Fires on every exact multiple of clickCountToEarn, paying the current

@@ -26,7 +26,7 @@ namespace CryptoKing
 		private UnityEventWithFloatParams OnSellSuccess;
 
 		[SerializeField]
-		private string sellSuccess = "SELL SUCCESS";
+		private string sellSuccess = "SELL_SUCCESS";
 
 		[SerializeField]
 		private string variableName = "transactionCost";

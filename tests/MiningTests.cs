@@ -30,6 +30,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ProgressReachesOneOnTheTapBeforeEachPayoutForAnyClickCountToEarn()
+        {
+            MiningScene scene = new MiningScene();
+            Host.Set(scene.Rig, "clickCountToEarn", 7);
+            scene.Load();
+
+            for (int tap = 0; tap < 7; tap++)
+                scene.Tap();
+
+            Assert.Equal(new[] { 1f / 6, 2f / 6, 3f / 6, 4f / 6, 5f / 6, 1f, 0f }, scene.Progress);
+            Assert.Equal(5f, scene.Coins.Value);
+        }
+
+        [Fact]
         public void TouchesOverUiNotBeganOrWhileDeactivatedAreNotCounted()
         {
             MiningScene s = new MiningScene().Load();

@@ -144,7 +144,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ClockShows12HourNowUpdatesOnTheMinuteAndBlinks()
+        public void ClockShows12HourNowUpdatesOnTheMinuteBlinksAndStopsWhilePaused()
         {
             CultureInfo culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -164,6 +164,8 @@ namespace Tests
                     Thread.Sleep(1010 - DateTime.Now.Millisecond);
                 DateTime before = DateTime.Now;
                 Host.Activate(root);
+                // Unity sends a resume once at start-up.
+                Host.ApplicationPause(false);
                 DateTime after = DateTime.Now;
                 Assert.Contains(shown(), new[] { Clock(before), Clock(after) });
 
@@ -187,6 +189,15 @@ namespace Tests
                 Assert.Equal("--", minute.text);
                 clock.enabled = true;
                 Assert.NotEqual("--", minute.text);
+
+                // Paused, the display stops; a resume shows the time at once.
+                Host.ApplicationPause(true);
+                minute.SetText("--");
+                Host.RunFor(60.5f, 0.25f);
+                Assert.Equal("--", minute.text);
+                before = DateTime.Now;
+                Host.ApplicationPause(false);
+                Assert.Contains(shown(), new[] { Clock(before), Clock(DateTime.Now) });
                 Assert.Empty(Host.Exceptions);
             }
             finally

@@ -260,14 +260,13 @@ namespace Tests
         }
 
         [Fact]
-        public void TransactionsReachTheBlackboardAndTheFirstSaleMessage()
+        public void TransactionsUnderTheDefaultNamesReachTheBlackboardAndTheFirstSaleMessage()
         {
             var earnings = Host.Asset<FloatVariable>("value", 75f);
             var bb = Make<Blackboard>("Graph");
             var send = Make<TutorialTransactionEventSender>("Sender");
             var sell = Make<TutorialTransactionEventReceiver>("Sell");
             var buy = Make<TutorialTransactionEventReceiver>("Buy");
-            Host.Set(sell, "sellSuccess", Host.Get<string>(send, "sellEvent"));
             Host.Set(buy, "sellSuccess", Host.Get<string>(send, "buyEvent"));
             foreach (var r in new[] { sell, buy })
             {
