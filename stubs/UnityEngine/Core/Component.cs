@@ -29,15 +29,9 @@ namespace UnityEngine
         public string tag
         {
             get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
-        public bool CompareTag(string tag) { return owner.CompareTag(tag); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
         /// <summary>Its GameObject became active in the hierarchy: Awake once, then OnEnable when enabled.</summary>
         internal virtual void Activate()
@@ -59,16 +53,6 @@ namespace UnityEngine
                 SendMessageNow("OnDestroy");
             destroyed = true;
             Host.live.Remove(this);
-        }
-
-        internal override void DestroyNow()
-        {
-            if (destroyed)
-                return;
-            if (owner.activeInHierarchy)
-                Deactivate();
-            DestroyComponent();
-            owner.components.Remove(this);
         }
     }
 

@@ -51,26 +51,6 @@ namespace UnityEngine
         {
             get { return done; }
         }
-
-        private float progressValue;
-
-        public float progress
-        {
-            get { return isDone ? 1f : progressValue; }
-            internal set { progressValue = value; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed;
-
-        /// <summary>Marks the operation done and tells its listeners.</summary>
-        internal void Complete()
-        {
-            done = true;
-            if (completed != null)
-                completed(this);
-        }
     }
 
     /// <summary>A running coroutine: an IEnumerator stepped by the host's frames, with nested routines on a stack.</summary>
@@ -182,9 +162,7 @@ namespace UnityEngine
         internal static double timeD;
 
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float time { get { return (float)timeD; } }
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
     }
 }

@@ -15,14 +15,6 @@ namespace UnityEngine
         [NonSerialized] private bool active = true;
         [NonSerialized] private string objectTag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true, components)
-        {
-        }
-
         internal GameObject(string name, bool active, params Type[] components)
         {
             this.name = name;
@@ -43,18 +35,11 @@ namespace UnityEngine
             get { return (Transform)components[0]; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public string tag
         {
             get { return objectTag; }
             set { objectTag = value; }
         }
-
-        public int layer { get; set; }
 
         public bool activeSelf
         {
@@ -78,11 +63,6 @@ namespace UnityEngine
         internal void SetActiveSilently(bool value)
         {
             active = value;
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return objectTag == tag;
         }
 
         public void SetActive(bool value)
@@ -128,11 +108,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false).FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -117,50 +117,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Instantiate((Object)original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Instantiate(original, null);
-        }
-
-        private static Object Instantiate(Object original, Transform parent)
-        {
             if (!original)
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            ScriptableObject asset = original as ScriptableObject;
-            if (asset != null)
-                return Serialization.CloneAsset(asset);
-            GameObject source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
-            Dictionary<object, object> map = Serialization.CloneHierarchy(source, parent);
-            return (Object)map[original];
+            GameObject source = original is GameObject ? original as GameObject : (original as Component).gameObject;
+            Dictionary<object, object> map = Serialization.CloneHierarchy(source);
+            return (T)map[original];
         }
 
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (!obj)
-                return;
-            if (t > 0f)
-                Host.After(t, () => Destroy(obj));
-            else if (!Host.destroyQueue.Contains(obj))
+            if (obj && !Host.destroyQueue.Contains(obj))
                 Host.destroyQueue.Add(obj);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj)
-                obj.DestroyNow();
         }
 
         internal virtual void DestroyNow()

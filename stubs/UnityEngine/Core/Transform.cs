@@ -9,12 +9,10 @@ namespace UnityEngine
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         private Vector3 local = Vector3.zero;
-        private Vector3 scale = Vector3.one;
 
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value); }
         }
 
         public Transform root
@@ -36,12 +34,6 @@ namespace UnityEngine
         {
             get { return local; }
             set { local = value; }
-        }
-
-        public Vector3 localScale
-        {
-            get { return scale; }
-            set { scale = value; }
         }
 
         /// <summary>The parent's position plus the local one.</summary>
@@ -91,19 +83,12 @@ namespace UnityEngine
         public enum Axis { Horizontal = 0, Vertical = 1 }
 
         private Vector2 size = Vector2.zero;
-        private Vector2 anchored = Vector2.zero;
         private float[] insets = new float[4];
 
         public Vector2 sizeDelta
         {
             get { return size; }
             set { size = value; }
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get { return anchored; }
-            set { anchored = value; }
         }
 
         /// <summary>The rectangle from sizeDelta, centred on the pivot.</summary>
@@ -123,11 +108,6 @@ namespace UnityEngine
             insets[(int)edge] = inset;
             bool vertical = edge == Edge.Top || edge == Edge.Bottom;
             SetSizeWithCurrentAnchors(vertical ? Axis.Vertical : Axis.Horizontal, size);
-            float offset = inset + size / 2f;
-            if (vertical)
-                anchored.y = edge == Edge.Top ? -offset : offset;
-            else
-                anchored.x = edge == Edge.Right ? -offset : offset;
         }
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)

@@ -13,11 +13,6 @@ namespace UnityEngine.Events
     {
         private readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         protected void Add(Delegate call)
         {
             if (call == null)
@@ -25,12 +20,7 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        protected void Remove(Delegate call)
-        {
-            listeners.RemoveAll(d => d.Equals(call));
-        }
-
-        // A copy is walked, so listeners added or removed during Invoke take effect from the next Invoke.
+        // A copy is walked, so listeners added during Invoke take effect from the next Invoke.
         protected Delegate[] Snapshot()
         {
             return listeners.ToArray();
@@ -43,11 +33,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            Remove(call);
         }
 
         public void Invoke()
@@ -63,11 +48,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            Remove(call);
         }
 
         public void Invoke(T0 arg0)

@@ -15,23 +15,15 @@ namespace UnityEngine.Networking
     {
         private readonly Task task;
 
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request, Task task)
+        internal UnityWebRequestAsyncOperation(Task task)
         {
-            webRequest = request;
             this.task = task;
         }
 
-        public UnityWebRequest webRequest { get; private set; }
-
-        // Done once the HTTP task has ended; the first look after that raises completed.
+        // Done once the HTTP task has ended.
         public override bool isDone
         {
-            get
-            {
-                if (!done && task.IsCompleted)
-                    Complete();
-                return done;
-            }
+            get { return task.IsCompleted; }
         }
     }
 
@@ -40,14 +32,12 @@ namespace UnityEngine.Networking
         private static readonly HttpClient client = new HttpClient();
         private UnityWebRequestAsyncOperation operation;
 
-        public UnityWebRequest(string url, string method)
+        public UnityWebRequest(string url)
         {
             this.url = url;
-            this.method = method;
         }
 
         public string url { get; private set; }
-        public string method { get; private set; }
         public long responseCode { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
@@ -56,7 +46,7 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string url)
         {
-            return new UnityWebRequest(url, "GET");
+            return new UnityWebRequest(url);
         }
 
         // Starts a real HTTP GET; the operation is done when it ends (the host waits for it at the next frame).
@@ -66,7 +56,7 @@ namespace UnityEngine.Networking
                 throw new InvalidOperationException("UnityWebRequest has already been sent; its URL cannot be altered");
             var task = Task.Run(() => Send());
             Host.TrackRealWork(task);
-            operation = new UnityWebRequestAsyncOperation(this, task);
+            operation = new UnityWebRequestAsyncOperation(task);
             return operation;
         }
 

@@ -10,24 +10,15 @@ namespace UnityEngine
             get { return playing; }
         }
 
-        /// <summary>Starts this system and, withChildren, every ParticleSystem below it.</summary>
-        public void Play(bool withChildren = true)
+        /// <summary>Starts this system only: the game passes withChildren false.</summary>
+        public void Play(bool withChildren)
         {
-            SetPlaying(withChildren, true);
+            playing = true;
         }
 
-        public void Stop(bool withChildren = true)
+        public void Stop(bool withChildren)
         {
-            SetPlaying(withChildren, false);
-        }
-
-        private void SetPlaying(bool withChildren, bool value)
-        {
-            playing = value;
-            if (!withChildren)
-                return;
-            foreach (var system in GetComponentsInChildren<ParticleSystem>(true))
-                system.playing = value;
+            playing = false;
         }
     }
 }

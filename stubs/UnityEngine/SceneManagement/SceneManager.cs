@@ -36,7 +36,7 @@ namespace UnityEngine.SceneManagement
                     loaded.Clear();
                 }
                 loaded.Add(sceneName);
-                operation.Complete();
+                operation.done = true;
             });
             return operation;
         }
@@ -53,7 +53,7 @@ namespace UnityEngine.SceneManagement
             Host.Later(() =>
             {
                 loaded.Remove(sceneName);
-                operation.Complete();
+                operation.done = true;
             });
             return operation;
         }

@@ -13,18 +13,6 @@ namespace StandIns
             Input.AddTouch(new UnityEngine.Touch { position = position, phase = phase, fingerId = fingerId });
         }
 
-        // A button pressed down in the current frame (Input.GetButtonDown(name) is true for this frame only).
-        public static void PressButton(string buttonName)
-        {
-            Input.PressButton(buttonName);
-        }
-
-        // The mouse stays where it was put until moved again.
-        public static void SetMousePosition(Vector3 position)
-        {
-            Input.mousePosition = position;
-        }
-
         public static void SetReachability(NetworkReachability reachability)
         {
             Application.internetReachability = reachability;

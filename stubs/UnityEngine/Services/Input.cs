@@ -24,15 +24,10 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly List<Touch> touches = new List<Touch>();
-        private static readonly HashSet<string> buttonsDown = new HashSet<string>();
 
         static Input()
         {
-            Host.RegisterReset(() =>
-            {
-                EndFrame();
-                mousePosition = Vector3.zero;
-            });
+            Host.RegisterReset(EndFrame);
         }
 
         public static int touchCount
@@ -40,7 +35,8 @@ namespace UnityEngine
             get { return touches.Count; }
         }
 
-        public static Vector3 mousePosition { get; internal set; }
+        // The host delivers touches only: no button is ever down and the mouse stays at zero.
+        public static Vector3 mousePosition { get; }
 
         public static Touch GetTouch(int index)
         {
@@ -51,7 +47,7 @@ namespace UnityEngine
 
         public static bool GetButtonDown(string buttonName)
         {
-            return buttonsDown.Contains(buttonName);
+            return false;
         }
 
         internal static void AddTouch(Touch touch)
@@ -59,16 +55,10 @@ namespace UnityEngine
             touches.Add(touch);
         }
 
-        internal static void PressButton(string buttonName)
-        {
-            buttonsDown.Add(buttonName);
-        }
-
-        // Called by the host core at the end of each frame: touches and button presses last one frame.
+        // Called by the host core at the end of each frame: touches last one frame.
         internal static void EndFrame()
         {
             touches.Clear();
-            buttonsDown.Clear();
         }
     }
 }
