@@ -33,11 +33,6 @@ namespace ChartAndGraph
             }
         }
 
-        public bool HasCategory(string category)
-        {
-            return category != null && categories.ContainsKey(category);
-        }
-
         // Host: the category's points, oldest first; null for an unknown category.
         public IReadOnlyList<DoubleVector3> GetPoints(string category)
         {

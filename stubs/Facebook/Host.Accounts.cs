@@ -9,13 +9,12 @@ namespace StandIns
 {
     public static partial class Host
     {
-        // Signs a Facebook account in on the device (the token it holds is what PlayFab is given), current or not.
-        public static void SignInFacebook(string userId, string name, string token, bool makeCurrent = true)
+        // Signs a Facebook account in on the device as the current one (the token it holds is what PlayFab is given).
+        public static void SignInFacebook(string userId, string name, string token)
         {
             AccessToken account = new AccessToken(userId, name, token);
             AccessToken.accounts[token] = account;
-            if (makeCurrent)
-                AccessToken.CurrentAccessToken = account;
+            AccessToken.CurrentAccessToken = account;
         }
 
         // Revokes a token at Facebook: the device keeps holding it, but the server refuses it from then on.

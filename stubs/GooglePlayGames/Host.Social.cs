@@ -1,4 +1,4 @@
-// Stand-in host part for Google Play Games: the achievements the console defines, the device's account, sign-in outcome.
+// Stand-in host part for Google Play Games: the achievements the console defines, sign-in outcome, the progress stored.
 using GooglePlayGames;
 using UnityEngine;
 
@@ -27,11 +27,11 @@ namespace StandIns
             get { return PlayGamesPlatform.signedIn; }
         }
 
-        // The percent stored for an achievement of a player (the device's account when null); null when never reported.
-        public static double? PlayGamesProgress(string achievementId, string playerId = null)
+        // The percent stored for an achievement; null when never reported.
+        public static double? PlayGamesProgress(string achievementId)
         {
             double percent;
-            return PlayGamesPlatform.Progress(playerId ?? PlayGamesPlatform.account).TryGetValue(achievementId, out percent) ? percent : (double?)null;
+            return PlayGamesPlatform.progress.TryGetValue(achievementId, out percent) ? percent : (double?)null;
         }
 
         public static int ShowAchievementsUICount

@@ -10,10 +10,9 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform
     {
-        // The service: achievements the console defines (in order), each account's progress, the device's account.
+        // The service: achievements the console defines (in order), the progress of the device's one account.
         internal static List<AchievementDescription> definitions;
-        internal static Dictionary<string, Dictionary<string, double>> progress;
-        internal static string account;
+        internal static Dictionary<string, double> progress;
         internal static bool signInFails;
         internal static bool signedIn;
         internal static int showUICount;
@@ -30,8 +29,7 @@ namespace GooglePlayGames
         private static void Clear()
         {
             definitions = new List<AchievementDescription>();
-            progress = new Dictionary<string, Dictionary<string, double>>();
-            account = "player";
+            progress = new Dictionary<string, double>();
             signInFails = signedIn = false;
             showUICount = 0;
             instance = null;
@@ -74,7 +72,7 @@ namespace GooglePlayGames
         {
             bool stored = signedIn && definitions.Any(d => d.id == achievementID);
             if (stored)
-                Progress(account)[achievementID] = progressDone;
+                progress[achievementID] = progressDone;
             Later(callback, stored);
         }
 
@@ -84,8 +82,7 @@ namespace GooglePlayGames
             IAchievement[] result = new IAchievement[0];
             if (signedIn)
             {
-                Dictionary<string, double> mine = Progress(account);
-                result = definitions.Select(d => (IAchievement)new Achievement(d.id, mine.TryGetValue(d.id, out double p) ? p : 0)).ToArray();
+                result = definitions.Select(d => (IAchievement)new Achievement(d.id, progress.TryGetValue(d.id, out double p) ? p : 0)).ToArray();
             }
             Later(callback, result);
         }
@@ -99,13 +96,6 @@ namespace GooglePlayGames
         public void ShowAchievementsUI()
         {
             showUICount++;
-        }
-
-        internal static Dictionary<string, double> Progress(string player)
-        {
-            if (!progress.TryGetValue(player, out Dictionary<string, double> mine))
-                progress[player] = mine = new Dictionary<string, double>();
-            return mine;
         }
 
         private static void Later<T>(Action<T> callback, T value)

@@ -11,11 +11,6 @@ namespace NodeCanvas.Framework
     {
         private readonly Dictionary<string, object> variables = new Dictionary<string, object>();
 
-        public IReadOnlyDictionary<string, object> Variables
-        {
-            get { return variables; }
-        }
-
         public void SetValue(string varName, object value)
         {
             variables[varName] = value;
@@ -52,15 +47,6 @@ namespace NodeCanvas.Framework
     {
         [SerializeField] private T ownValue;
 
-        public BBParameter()
-        {
-        }
-
-        public BBParameter(T value)
-        {
-            ownValue = value;
-        }
-
         // Linked: reads and writes the blackboard variable; unlinked: its own value.
         public T value
         {
@@ -81,7 +67,6 @@ namespace NodeCanvas.Framework
 
     public abstract class ActionTask
     {
-        public Blackboard blackboard { get; private set; }
         public bool isRunning { get; private set; }
         // The success it last ended with; null before it ends.
         public bool? lastResult { get; private set; }
@@ -101,9 +86,8 @@ namespace NodeCanvas.Framework
             lastResult = success;
         }
 
-        internal void Execute(Blackboard bb)
+        internal void Execute()
         {
-            blackboard = bb;
             lastResult = null;
             isRunning = true;
             OnExecute();

@@ -29,7 +29,7 @@ namespace StandIns
                     parameter.bb = string.IsNullOrEmpty(parameter.name) ? null : blackboard;
                 }
             }
-            task.Execute(blackboard);
+            task.Execute();
             return task.isRunning ? null : task.lastResult;
         }
     }

@@ -48,20 +48,17 @@ namespace PlayFab
             return loggedIn != null;
         }
 
-        // The token must belong to an account signed in through the Facebook stand-in.
+        // The token must belong to an account signed in through the Facebook stand-in; the player is created if new (the game always sends CreateAccount).
         public static void LoginWithFacebook(LoginWithFacebookRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Host.Later(() =>
             {
                 AccessToken account = AccessToken.Find(request.AccessToken);
-                Player player = account == null ? null : Find(account.UserId);
                 if (account == null)
                     Fail(errorCallback, "Invalid Facebook access token.");
-                else if (player == null && request.CreateAccount != true)
-                    Fail(errorCallback, "User not found.");
                 else
                 {
-                    player = player ?? Add(account.UserId);
+                    Player player = Find(account.UserId) ?? Add(account.UserId);
                     player.FacebookName = account.Name;
                     loggedIn = player;
                     if (resultCallback != null)

@@ -28,21 +28,15 @@ namespace SimpleJSON
             this.element = element;
         }
 
-        // An object's member by name; on an array, the item at that index. Missing: a node that reads 0.
+        // An object's member by name. Missing: a node that reads 0.
         public JSONNode this[string aKey]
         {
             get
             {
                 JsonElement child;
-                int index;
                 if (aKey != null && element.ValueKind == JsonValueKind.Object && element.TryGetProperty(aKey, out child))
                 {
                     return new JSONNode(child);
-                }
-                if (element.ValueKind == JsonValueKind.Array && int.TryParse(aKey, NumberStyles.None, CultureInfo.InvariantCulture, out index)
-                    && index < element.GetArrayLength())
-                {
-                    return new JSONNode(element[index]);
                 }
                 return new JSONNode(default(JsonElement));
             }
@@ -66,7 +60,7 @@ namespace SimpleJSON
             }
         }
 
-        // An object's members by name; an array's items keyed by index ("0", "1", ...).
+        // An object's members by name.
         public IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator()
         {
             if (element.ValueKind == JsonValueKind.Object)
@@ -74,14 +68,6 @@ namespace SimpleJSON
                 foreach (JsonProperty property in element.EnumerateObject())
                 {
                     yield return new KeyValuePair<string, JSONNode>(property.Name, new JSONNode(property.Value));
-                }
-            }
-            else if (element.ValueKind == JsonValueKind.Array)
-            {
-                int index = 0;
-                foreach (JsonElement item in element.EnumerateArray())
-                {
-                    yield return new KeyValuePair<string, JSONNode>((index++).ToString(CultureInfo.InvariantCulture), new JSONNode(item));
                 }
             }
         }

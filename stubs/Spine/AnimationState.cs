@@ -17,7 +17,7 @@ namespace Spine
             {
                 throw new ArgumentException("Animation not found: \"" + animationName + "\"");
             }
-            TrackEntry entry = new TrackEntry(trackIndex, animationName, loop, AnimationDurations.Of(animationName));
+            TrackEntry entry = new TrackEntry(animationName, loop, AnimationDurations.Default);
             tracks[trackIndex] = entry;
             return entry;
         }
@@ -40,15 +40,13 @@ namespace Spine
 
     public class TrackEntry
     {
-        internal TrackEntry(int trackIndex, string animationName, bool loop, float duration)
+        internal TrackEntry(string animationName, bool loop, float duration)
         {
-            TrackIndex = trackIndex;
             AnimationName = animationName;
             Loop = loop;
             Duration = duration;
         }
 
-        public int TrackIndex { get; }
         public string AnimationName { get; }
         public bool Loop { get; }
         public float Duration { get; }
@@ -61,26 +59,15 @@ namespace Spine
         }
     }
 
-    // Animation durations in seconds, set by the host per name; Default for any other name.
+    // The duration in seconds of every animation, set by the host.
     internal static class AnimationDurations
     {
         internal const float StartDefault = 1f;
-        internal static readonly Dictionary<string, float> ByName = new Dictionary<string, float>();
         internal static float Default = StartDefault;
 
         static AnimationDurations()
         {
-            Host.RegisterReset(() =>
-            {
-                ByName.Clear();
-                Default = StartDefault;
-            });
-        }
-
-        internal static float Of(string animationName)
-        {
-            float duration;
-            return ByName.TryGetValue(animationName, out duration) ? duration : Default;
+            Host.RegisterReset(() => Default = StartDefault);
         }
     }
 }

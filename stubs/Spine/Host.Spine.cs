@@ -6,17 +6,7 @@ namespace StandIns
 {
     public static partial class Host
     {
-        // Sets how long the named animation plays, in seconds.
-        public static void SetSpineAnimationDuration(string animationName, float seconds)
-        {
-            if (seconds < 0f)
-            {
-                throw new ArgumentOutOfRangeException(nameof(seconds));
-            }
-            AnimationDurations.ByName[animationName] = seconds;
-        }
-
-        // Sets the duration of every animation not set by name (1 second at start).
+        // Sets the duration of every animation, in seconds (1 second at start).
         public static void SetSpineDefaultDuration(float seconds)
         {
             if (seconds < 0f)
