@@ -14,10 +14,6 @@ namespace CryptoKing
         public float cost;
         public int timestamp;
 
-        public TradeReceipt()
-        {
-        }
-
         /// <summary>
         /// Stamped with the current time.
         /// </summary>

@@ -60,9 +60,6 @@ namespace CryptoKing
 
         private void OnEnable()
         {
-            if (items == null)
-                items = new List<TradeWalletItem>();
-
             initialized = true;
             if (OnWalletInitialized != null)
                 OnWalletInitialized.Invoke();

@@ -10,13 +10,9 @@ namespace CybeVo
     {
         protected List<T> eventListeners = new List<T>();
 
-        /// <summary>
-        /// A listener already registered is not added twice.
-        /// </summary>
         public void AddListener(T listener)
         {
-            if (!eventListeners.Contains(listener))
-                eventListeners.Add(listener);
+            eventListeners.Add(listener);
         }
 
         public void RemoveListener(T listener)

@@ -81,9 +81,6 @@ namespace CybeVo.Events
 
         private static void Add(string eventName, Delegate listener)
         {
-            if (listener == null)
-                return;
-
             List<Delegate> list;
             if (!listeners.TryGetValue(eventName, out list))
                 listeners[eventName] = list = new List<Delegate>();
@@ -93,7 +90,7 @@ namespace CybeVo.Events
         private static void Remove(string eventName, Delegate listener)
         {
             List<Delegate> list;
-            if (listener != null && listeners.TryGetValue(eventName, out list))
+            if (listeners.TryGetValue(eventName, out list))
                 list.Remove(listener);
         }
 
