@@ -71,6 +71,7 @@ namespace CryptoKing
             if (leaderboardsUpdateQueued)
                 leaderboardsUpdateQueued = false;
 
+            isLeaderboardsUpdating = true;
             leaderboards.UpdateCoins(currency.Value);
         }
     }

@@ -62,7 +62,9 @@ namespace CryptoKing
             // Failed loads leave the image alone and cache nothing, so the next call retries.
             if (texture != null)
             {
-                this.image.texture = texture;
+                // A row destroyed before the answer has no image to set; the texture is still cached.
+                if (this.image != null)
+                    this.image.texture = texture;
                 this.avatarCache.Add (userID, texture);
             }
         }

@@ -125,8 +125,8 @@ namespace CryptoKing
 
 			if(entriesCount > 0)
 			{
-				// The old array is replaced without destroying its rows, so DespawnItems only
-				// reaches the latest batch.
+				// The rows of the earlier update go before the new batch replaces them.
+				DespawnItems();
 				items = new RankingContentViewItemController[entriesCount];
 
 				// Making the RankingView height adapt to the received response, never smaller than the content view size
@@ -182,6 +182,8 @@ namespace CryptoKing
 				{
 					Destroy(item.gameObject);
 				});
+				// Forgotten once despawned, so a second hide does not reach the destroyed rows.
+				items = null;
 			}
 		}
 

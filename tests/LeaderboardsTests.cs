@@ -151,7 +151,7 @@ namespace Tests
             Host.Frame();
 
             content.ShowGlobalLeaderboards(true);
-            Assert.True(Rows(content)[0] == null);
+            Assert.Null(Rows(content));
             Host.Frame();
             Assert.Equal(new[] { $"1 Me {500:C0}", $"2 Dan {400:C0}", $"3 Bob {300:C0}" }, Rows(content).Select(Text));
         }
@@ -214,6 +214,19 @@ namespace Tests
             content.ShowFriendsLeaderboards(true);
             Host.RunFrames(2);
             Assert.Equal(new[] { $"1 Bob {300:C0}", $"2 Cat {200:C0}", $"4 Me {50:C0}" }, Rows(content).Select(Text));
+        }
+
+        [Fact]
+        public void FriendsLoadOnTheGlobalBoardGoesOnlineAndReplacesTheShownRows()
+        {
+            var content = Screen();
+            Players();
+            content.ShowGlobalLeaderboards(true);
+            Host.RunFrames(3);
+            global.LoadFriendsLeaderboards();
+            Host.RunFrames(2);
+            Assert.Equal(new[] { $"1 Bob {300:C0}", $"2 Cat {200:C0}", $"4 Me {50:C0}" }, Rows(content).Select(Text));
+            Assert.Equal(3, content.transform.childCount);
         }
 
         [Fact]

@@ -32,6 +32,8 @@ namespace CybeVo.Social.PlayFab
 
 		private bool unsynced;
 		private bool isAuthenticated;
+		// Global and friends results share leaderboardsList; this tells which one it holds.
+		private bool isFriendsList;
 
 		public bool IsAuthenticated
 		{
@@ -73,7 +75,7 @@ namespace CybeVo.Social.PlayFab
 			if (OnLeaderboardsUpdated != null)
 			{
 				// Offline leaderboard
-				if (!unsynced && loadFromCacheIfAvailable && leaderboardsList != null && leaderboardsList.Count > 0)
+				if (!unsynced && !isFriendsList && loadFromCacheIfAvailable && leaderboardsList != null && leaderboardsList.Count > 0)
 					OnLeaderboardsUpdated.Invoke(leaderboardsList);
 				// Load Online Leaderboard
 				else
@@ -86,7 +88,7 @@ namespace CybeVo.Social.PlayFab
 			if (OnLeaderboardsUpdated != null)
 			{
 				// Offline leaderboard
-				if (!unsynced && loadFromCacheIfAvailable && leaderboardsList != null && leaderboardsList.Count > 0)
+				if (!unsynced && isFriendsList && loadFromCacheIfAvailable && leaderboardsList != null && leaderboardsList.Count > 0)
 					OnLeaderboardsUpdated.Invoke(leaderboardsList);
 				// Load Online Leaderboard
 				else
@@ -186,6 +188,7 @@ namespace CybeVo.Social.PlayFab
 		private void OnGlobalLeaderboardsRequestSuccess(GetLeaderboardResult result)
 		{
 			leaderboardsList = result.Leaderboard;
+			isFriendsList = false;
 			// A fresh result clears the stale flag locally; the shared BoolVariable keeps its
 			// value until set elsewhere.
 			unsynced = false;
@@ -205,6 +208,7 @@ namespace CybeVo.Social.PlayFab
 		private void OnFriendsLeaderboardsRequestSuccess(GetLeaderboardResult result)
 		{
 			leaderboardsList = result.Leaderboard;
+			isFriendsList = true;
 			unsynced = false;
 
 			if (OnLeaderboardsUpdated != null)
@@ -225,8 +229,11 @@ namespace CybeVo.Social.PlayFab
 			if (localUser != null)
 			{
 				// The own entry replaces the last fetched row, so the list keeps its length and
-				// the player shows at the bottom. On an empty list this index is -1 and throws.
-				leaderboardsList[leaderboardsList.Count - 1] = localUser;
+				// the player shows at the bottom; an empty list gets it as its only row.
+				if (leaderboardsList.Count > 0)
+					leaderboardsList[leaderboardsList.Count - 1] = localUser;
+				else
+					leaderboardsList.Add(localUser);
 				OnLeaderboardsUpdated.Invoke(leaderboardsList);
 			}
 		}
@@ -236,9 +243,12 @@ namespace CybeVo.Social.PlayFab
 			var localUser = result.Leaderboard.FindItemByLoopAscending(entry => entry.PlayFabId.Equals(playfabID.Value));
 			if (localUser != null)
 			{
-				// Same replacement of the last row as the global case, with the same empty-list
-				// limit.
-				leaderboardsList[leaderboardsList.Count - 1] = localUser;
+				// Same replacement of the last row as the global case, or the only row of an empty
+				// list.
+				if (leaderboardsList.Count > 0)
+					leaderboardsList[leaderboardsList.Count - 1] = localUser;
+				else
+					leaderboardsList.Add(localUser);
 				OnLeaderboardsUpdated.Invoke(leaderboardsList);
 			}
 		}
