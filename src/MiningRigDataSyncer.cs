@@ -60,6 +60,14 @@ namespace CryptoKing
 
             rigData.SynchronizeData(data);
         }
+
+        /// <summary>
+        ///     Unties the sync from the update event, which outlives this object.
+        /// </summary>
+        private void OnDestroy()
+        {
+            RemoteSettings.Updated -= Sync;
+        }
         #endregion
     }
 }

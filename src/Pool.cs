@@ -67,9 +67,8 @@ namespace CryptoKing
 
                 // The detail whose prefab is this prefab sets the poolLimit.
                 var detail = poolDetails.FindItemByLoopAscending(currentDetail => currentDetail.prefab == prefab);
-                // With the default poolLimit of -1, any count is at or above the limit, so every
-                // despawned item is destroyed.
-                if (detail != null && list.Count >= detail.poolLimit)
+                // The default poolLimit of -1 sets no limit.
+                if (detail != null && detail.poolLimit >= 0 && list.Count >= detail.poolLimit)
                 {
                     Destroy(item.gameObject);
                     return;
@@ -103,9 +102,8 @@ namespace CryptoKing
 
         private void InitializePoolDetail(PoolDetail detail)
         {
-            // initialSpawnCount is capped at poolLimit, so a limit of -1 gives zero items at
-            // start.
-            var spawnCount = detail.initialSpawnCount <= detail.poolLimit ? detail.initialSpawnCount : detail.poolLimit;
+            // initialSpawnCount is capped at poolLimit, unless the limit is -1 (none).
+            var spawnCount = detail.poolLimit < 0 || detail.initialSpawnCount <= detail.poolLimit ? detail.initialSpawnCount : detail.poolLimit;
             var listItems = new List<Transform>();
             for (int i = 0; i < spawnCount; i++)
             {

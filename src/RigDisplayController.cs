@@ -34,14 +34,19 @@ namespace CryptoKing
         private void OnEnable()
         {
             level.OnValueChanged += OnRigLevelChanged;
+
+            // Achievement handlers follow enable and disable, as the level handler does.
+            for (int i = 0; i < achievementSets.Length; i++)
+            {
+                var set = achievementSets[i];
+                data[set.AchievementID].OnItemUpdated += set.Activate;
+            }
         }
 
         private void OnDisable()
         {
             level.OnValueChanged -= OnRigLevelChanged;
 
-            // Achievement handlers are removed here but added in Start, so the add and remove
-            // happen only once per lifetime at most.
             for (int i = 0; i < achievementSets.Length; i++)
             {
                 var set = achievementSets[i];
@@ -67,7 +72,6 @@ namespace CryptoKing
             {
                 var set = achievementSets[i];
                 var achievementData = data[set.AchievementID];
-                achievementData.OnItemUpdated += set.Activate;
                 // Applies the current state at once, since OnItemUpdated fires only on later
                 // changes.
                 set.Activate(achievementData.IsComplete);

@@ -42,8 +42,8 @@ namespace CryptoKing
         }
 
         /// <summary>
-        /// Needs a prior MaskObjects call so that oldParents has one entry per masked object;
-        /// otherwise indexing fails.
+        /// Returns the objects that MaskObjects moved; objects added since, or before any mask call,
+        /// stay where they are.
         /// </summary>
         public void UnmaskObjects (bool disableObject = true)
         {
@@ -53,7 +53,7 @@ namespace CryptoKing
                 this.element.Hide (false);
             }
 
-            for (int i = 0; i < this.objectsToMask.Count; i++)
+            for (int i = 0; i < this.oldParents.Count; i++)
             {
                 this.objectsToMask[i].gameObject.SetActive (false);
                 this.objectsToMask[i].SetParent (this.oldParents[i].transform);

@@ -136,6 +136,9 @@ namespace Tests
             later.SetProgress(50);
             Assert.Equal("001110", Active());
             Assert.Equal(new[] { new Vector3(12, 1, 0), new Vector3(13, 1, 0) }, shown);
+            // Hidden and shown again, it still follows the achievements.
+            c.gameObject.SetActive(false);
+            c.gameObject.SetActive(true);
             later.SetProgress(100);
             Assert.Equal("001111", Active());
         }

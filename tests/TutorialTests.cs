@@ -247,7 +247,9 @@ namespace Tests
             Host.Activate(root);
             mask.gameObject.SetActive(false);
             mask.element.Hide(true);
-            mask.AddObjectToMask(x);
+            mask.AddObjectToMask(y);
+            // A clearing add before any mask call.
+            mask.AddObjectToMask(x, true);
             mask.AddObjectsToMask(new[] { y });
 
             mask.MaskObjects();
