@@ -62,9 +62,8 @@ namespace CryptoKing
 
         private void OnCollectionsUpdated()
         {
-            // The tooltip's "blank" only skips the rebuild when code is null; an empty string
-            // still runs the lookup.
-            if(code != null)
+            // A blank code skips the rebuild, as the tooltip says.
+            if(!string.IsNullOrEmpty(code))
                 GetDataFromConfig();
 
             // Listeners get the same list instance every time, and it is cleared and refilled on
@@ -82,8 +81,8 @@ namespace CryptoKing
             for (int i = 0; i < dataCollections.collections.Length; i++)
             {
                 HistoricalGraphData currentData = new HistoricalGraphData();
-                // If a collection has no entry for this code, Find returns null and reading Code
-                // throws.
+                // If a collection has no entry for this code, Find returns an empty GraphData, with
+                // a null Code and a Rate of 0.
                 var graphData = dataCollections.collections[i].collection.Find(data => data.Code == code);
 
                 currentData.Code = graphData.Code;

@@ -28,16 +28,18 @@ namespace CryptoKing
         public void BeginUpdate()
         {
             isUpdateOn = true;
-            // If BeginUpdate is called twice, the first coroutine keeps its loop, since only the
-            // last handle is kept.
+            // A running update is stopped first, so only one loop adds points.
+            if (updateGraph != null)
+                StopCoroutine(updateGraph);
             updateGraph = StartCoroutine(UpdateGraph());
         }
 
         public void EndUpdate()
         {
             isUpdateOn = false;
-            // EndUpdate before BeginUpdate passes a null handle to StopCoroutine.
-            StopCoroutine(updateGraph);
+            // EndUpdate before BeginUpdate has no coroutine to stop.
+            if (updateGraph != null)
+                StopCoroutine(updateGraph);
         }
 
         private IEnumerator UpdateGraph()

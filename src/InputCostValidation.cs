@@ -23,11 +23,13 @@ namespace CryptoKing
 
 
 		/// <summary>
-		/// float.Parse throws on empty or non-numeric text, so nothing is invoked for such input.
+		/// Empty or non-numeric text counts as 0, and so is raised to MinCost.
 		/// </summary>
 		public void ValidateInputCost(string inputCost)
 		{
-			ValidateInputCost(float.Parse(inputCost));
+			float cost;
+			float.TryParse(inputCost, out cost);
+			ValidateInputCost(cost);
 		}
 
 		/// <summary>

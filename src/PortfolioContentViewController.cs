@@ -100,8 +100,22 @@ namespace CryptoKing
         }
 
         /// <summary>
-        /// Only unhooks the selection handler; rows stay alive, so re-enabling does not hook them
-        /// up again.
+        /// Hooks the rows' selection up again when the view is enabled again.
+        /// </summary>
+        private void OnEnable ()
+        {
+            if (this.items != null)
+            {
+                this.items.LoopAscending ((index, item) =>
+                {
+                    item.OnItemSelected += this.FocusItemAndResizeContentView;
+                });
+            }
+        }
+
+        /// <summary>
+        /// Unhooks the selection handler; rows stay alive. The resize animations stop with the view,
+        /// so none is counted as running any more.
         /// </summary>
         private void OnDisable ()
         {
@@ -112,6 +126,7 @@ namespace CryptoKing
                     item.OnItemSelected -= this.FocusItemAndResizeContentView;
                 });
             }
+            this.animatingItemsCount = 0;
         }
 
         private PortfolioContentViewItemController SpawnItem ()

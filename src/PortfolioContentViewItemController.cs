@@ -132,9 +132,9 @@ namespace CryptoKing
 
 
             var gainAmount = currentValue - averageCost;
-            // A zero cost divides to infinity or NaN. For example, a cost of 100 and a value of
-            // 120 gives 0.2, shown as 20.0%.
-            float percentage = gainAmount / averageCost;
+            // A zero cost shows no gain rather than infinity or NaN. For example, a cost of 100 and
+            // a value of 120 gives 0.2, shown as 20.0%.
+            float percentage = averageCost != 0 ? gainAmount / averageCost : 0;
 
             this.gainText.SetText (percentage.ToString ("P1"));
             this.gainText.color = gainAmountColor;

@@ -142,8 +142,9 @@ namespace CryptoKing
 			float amountAsCash = amount * currentRate;
 			float cryptoWalletAmount = wallet.ContainsItem(cryptoID) ? wallet[cryptoID].TotalAmount : 0;
 
-			// Selling exactly the amount held is allowed; the receipt records a negative amount.
-			if (currentRate > 0 && amount <= cryptoWalletAmount)
+			// Selling exactly the amount held is allowed, nothing or less is not; the receipt records a
+			// negative amount.
+			if (currentRate > 0 && amount > 0 && amount <= cryptoWalletAmount)
 			{
 				TradeReceipt receipt = new TradeReceipt(cryptoID, -amount, currentRate);
 				wallet.AddTransaction(receipt);

@@ -35,10 +35,11 @@ namespace CryptoKing
 
         public void StopRequest()
         {
-            // The handle is not cleared, so IsRequestRunning stays true after a stop or after a
-            // request completes.
+            // The handle is cleared here and when a request ends, so IsRequestRunning is true only
+            // while one runs.
             if (requestCoroutine != null)
                 StopCoroutine(requestCoroutine);
+            requestCoroutine = null;
         }
 
         private IEnumerator GetText(string url, Action<string> OnSuccess, Action<string> OnFail)
@@ -46,6 +47,7 @@ namespace CryptoKing
             // The request is not disposed after use.
             var webRequest = UnityWebRequest.Get(url);
             yield return webRequest.SendWebRequest();
+            requestCoroutine = null;
 
             // On an error, OnFail receives the request's error text and OnSuccess is never called.
             if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -79,6 +81,7 @@ namespace CryptoKing
 
                 if (webRequest.isNetworkError || webRequest.isHttpError)
                 {
+                    requestCoroutine = null;
                     if (OnFail != null)
                         OnFail.Invoke(webRequest.error);
 
@@ -95,6 +98,7 @@ namespace CryptoKing
             }
 
             // A request count of zero or less still calls OnSuccess, with an empty list.
+            requestCoroutine = null;
             if (OnSuccess != null)
                 OnSuccess.Invoke(rawDataList);
         }

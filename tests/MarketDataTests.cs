@@ -72,6 +72,7 @@ namespace Tests
         private DataFetchingProcessor fetch;
         private GraphChart histChart, liveChart;
         private DataCollectionController rateSource;
+        private DataCollectionsController blank;
         private MarkerController markers;
         private RectTransform marker;
         private StringVariable selected;
@@ -119,6 +120,8 @@ namespace Tests
             GraphController graph = Add<GraphController>(root, "graph", histChart);
             DataCollectionsController points = Add<DataCollectionsController>(root, "dataCollections", history);
             Host.Get<UnityEventHistGraphData>(points, "OnGraphDataUpdated").AddListener(graph.UpdateGraph);
+            // A blank code only passes the updates on.
+            blank = Add<DataCollectionsController>(root, "dataCollections", history, "code", "");
 
             liveChart = Add<GraphChart>(root);
             liveChart.DataSource.AddCategory("Bitcoin");
@@ -151,6 +154,8 @@ namespace Tests
 
             fetch.RequestHistoricalData(detail);
             Assert.True(Host.RunUntil(() => histDone == 1, 5f));
+            Assert.False(Host.Get<WebRequestRunner>(fetch, "requestRunner").IsRequestRunning);
+            Assert.Empty(blank.historicalData);
 
             Assert.Equal(3, feed.Count);
             Assert.Equal("/now", feed.Urls[0]);

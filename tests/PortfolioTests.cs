@@ -126,6 +126,15 @@ public class PortfolioTests : HostTest
         Host.RunFor(0.55f);
         Assert.Equal(new[] { 10f, 100f, 120f, 100f }, Layout(rows));
         Assert.Equal(220f, Rt(content).rect.height);
+
+        // Hidden mid-animation and shown again, the view still takes a selection.
+        rows[1].TriggerItemSelected();
+        Host.RunFor(0.25f);
+        content.gameObject.SetActive(false);
+        content.gameObject.SetActive(true);
+        rows[0].TriggerItemSelected();
+        Host.RunFor(0.55f);
+        Assert.Equal(new[] { 10f, 150f, 170f, 100f }, Layout(rows));
     }
 
     [Fact]

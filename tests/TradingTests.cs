@@ -202,12 +202,13 @@ public class TradingTests : HostTest
 
         countInput.ValidateInputCount(5);
         trade.Sell("BTC", 1.5f);
+        trade.Sell("BTC", -1);
         Assert.Equal(new[] { 1f }, fractions);
         Assert.Equal(512f, coins.Value);
         trade.Sell("BTC", 1);
         Assert.Equal(0f, wallet["BTC"].TotalAmount);
         Assert.Equal(1024f, coins.Value);
-        Assert.Equal(new[] { "buy " + -512f, "done", "Insufficient Funds.", "sell 512", "done" }, log);
+        Assert.Equal(new[] { "buy " + -512f, "done", "Insufficient Funds.", "Insufficient Funds.", "sell 512", "done" }, log);
         // A coin not held: no share, wallet price 0.
         coin.SetValue("ETH");
         countInput.ValidateInputCount(1);
