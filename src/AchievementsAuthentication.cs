@@ -41,7 +41,7 @@ namespace CryptoKing
             GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
             // Clears the flag so the next launch shows the sign-in prompt instead of signing in
             // automatically.
-            PlayerPrefs.SetInt("Prefs_AutoSignInSocial", 0);
+            PlayerPrefs.SetInt(PreferenceKeys.AutoSignInSocial, 0);
         }
 
         private IEnumerator Start()
@@ -49,7 +49,7 @@ namespace CryptoKing
             yield return new WaitForSeconds(showSignInDelay);
 
             // A missing key counts as "don't auto sign in", so first launches show the prompt.
-            bool shouldAutoSignIn = PlayerPrefs.HasKey("Prefs_AutoSignInSocial") && PlayerPrefs.GetInt("Prefs_AutoSignInSocial") == 1;
+            bool shouldAutoSignIn = PlayerPrefs.HasKey(PreferenceKeys.AutoSignInSocial) && PlayerPrefs.GetInt(PreferenceKeys.AutoSignInSocial) == 1;
 
             if (shouldAutoSignIn)
             {
@@ -65,7 +65,7 @@ namespace CryptoKing
         {
             if (success)
             {
-                PlayerPrefs.SetInt("Prefs_AutoSignInSocial", 1);
+                PlayerPrefs.SetInt(PreferenceKeys.AutoSignInSocial, 1);
                 onAuthenticationSuccess.Invoke();
             }
             else

@@ -25,7 +25,7 @@ namespace CryptoKing
 
         private IEnumerator Start()
         {
-            if (!PlayerPrefs.HasKey("Prefs_PromptInitialSign") || authenticateAlways)
+            if (!PlayerPrefs.HasKey(PreferenceKeys.PromptInitialSignIn) || authenticateAlways)
             {
                 // Waits promptDelay before the prompt event and again before sign-in, so the whole
                 // step takes twice promptDelay.
@@ -39,7 +39,7 @@ namespace CryptoKing
 
                 // Written only after the sign-in call, so quitting during the delays asks again
                 // next launch.
-                PlayerPrefs.SetInt("Prefs_PromptInitialSign", 1);
+                PlayerPrefs.SetInt(PreferenceKeys.PromptInitialSignIn, 1);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace CryptoKing
 			if (!tutorialOngoing.Value)
 				return;
 
-			XMessaging.BroadcastGlobalEvent("MiningSuccessful");
+			XMessaging.BroadcastGlobalEvent(GameMessages.MiningSuccessful);
 		}
 
 		public void DetectUpgradeSuccess()
@@ -27,8 +27,7 @@ namespace CryptoKing
 			if (!tutorialOngoing.Value)
 				return;
 
-			// The event name sent here is "UpdateSuccessful".
-			XMessaging.BroadcastGlobalEvent("UpdateSuccessful");
+			XMessaging.BroadcastGlobalEvent(GameMessages.UpdateSuccessful);
 		}
 	}
 }

@@ -44,16 +44,16 @@ namespace CryptoKing
         
         public void SubscribeToEvents()
         {
-            XMessaging.AddGlobalEventListener<int>("IndicatorEnabled", EnableMessageReceived);
-            XMessaging.AddGlobalEventListener<int>("IndicatorDisabled", DisableMessageReceived);
-            XMessaging.AddGlobalEventListener("AllIndicatorsDisabled", AllDisableMessageReceived);
+            XMessaging.AddGlobalEventListener<int>(GameMessages.IndicatorEnabled, EnableMessageReceived);
+            XMessaging.AddGlobalEventListener<int>(GameMessages.IndicatorDisabled, DisableMessageReceived);
+            XMessaging.AddGlobalEventListener(GameMessages.AllIndicatorsDisabled, AllDisableMessageReceived);
         }
 
         public void UnsubscribeFromEvents()
         {
-            XMessaging.RemoveGlobalEventListener<int>("IndicatorEnabled", EnableMessageReceived);
-            XMessaging.RemoveGlobalEventListener<int>("IndicatorDisabled", DisableMessageReceived);
-            XMessaging.RemoveGlobalEventListener("AllIndicatorsDisabled", AllDisableMessageReceived);
+            XMessaging.RemoveGlobalEventListener<int>(GameMessages.IndicatorEnabled, EnableMessageReceived);
+            XMessaging.RemoveGlobalEventListener<int>(GameMessages.IndicatorDisabled, DisableMessageReceived);
+            XMessaging.RemoveGlobalEventListener(GameMessages.AllIndicatorsDisabled, AllDisableMessageReceived);
         }
 
         public void EnableIndicator(int index, bool isEnabled = true)
