@@ -97,8 +97,7 @@ namespace CryptoKing
             if (graphIndex > 0)
             {
                 var timeStamp = DateTime.Now.AddDays(graphIndex * currentGraphDetail.IntervalInDays * -1).ToUnixTimestamp();
-                var detail = new HistoricalDataUrlDetail(timeStamp, (historicalDataStreamUrl + timeStamp));
-                return detail;
+                return new HistoricalDataUrlDetail(timeStamp, historicalDataStreamUrl + timeStamp);
             }
 
             return new HistoricalDataUrlDetail(DateTime.Now.ToUnixTimestamp(), currentDataStreamUrl);

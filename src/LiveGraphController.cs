@@ -32,8 +32,7 @@ namespace CryptoKing
             if (graph == null)
                 return;
 
-            float newPoint = graphData.Rate;
-            AddToGraph(newPoint);
+            AddToGraph(graphData.Rate);
         }
 
         public void AddToGraph(float value)
@@ -57,8 +56,7 @@ namespace CryptoKing
 
         public void AddInitialPoint(float value)
         {
-            DateTime startingSlideTime = DateTime.Now;
-            startingSlideTime = startingSlideTime.AddSeconds(timeToAdd);
+            DateTime startingSlideTime = DateTime.Now.AddSeconds(timeToAdd);
 
             graph.DataSource.AddPointToCategory(categoryName, startingSlideTime, value);
         }

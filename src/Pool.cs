@@ -45,18 +45,16 @@ namespace CryptoKing
                 else
                 {
                     // A new instance is handed out without being listed; Despawn lists it when idle.
-                    var newItem = Instantiate(prefab);
-                    return newItem;
+                    return Instantiate(prefab);
                 }
             }
 
             // A prefab with no PoolDetail gets a list here on its first spawn, and later despawns
             // of it are then kept too.
-            var instantiatedPrefab = Instantiate(prefab);
-            var newList = new List<Transform>();
-            poolDictionary.Add(prefab, newList);
+            var newItem = Instantiate(prefab);
+            poolDictionary.Add(prefab, new List<Transform>());
 
-            return instantiatedPrefab;
+            return newItem;
         }
 
         public void Despawn(Transform prefab, Transform item)

@@ -131,8 +131,7 @@ namespace CryptoKing
 
         private PortfolioContentViewItemController SpawnItem ()
         {
-            var item = Instantiate (this.portfolioContentItemPrefab);
-            return item;
+            return Instantiate (this.portfolioContentItemPrefab);
         }
 
         #region Item Focus Behaviors

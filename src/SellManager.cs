@@ -141,9 +141,7 @@ namespace CryptoKing
 		private void OnCostUpdated(float value)
 		{
 			//Get crypto rate from data collection
-			float currentRate;
-			GraphData data = dataCollection[cryptoID.Value];
-			currentRate = data.Rate;
+			float currentRate = dataCollection[cryptoID.Value].Rate;
 
 			float currentValue = 0;
 
@@ -153,10 +151,7 @@ namespace CryptoKing
 			{
 				float inverseRate = 1 / currentRate;
 
-				//Set value
-				float inputValueAsIBIT = value;
-
-				currentValue = inputValueAsIBIT * inverseRate;
+				currentValue = value * inverseRate;
 				currentCount.SetValueWithNotification(currentValue);
 			}
 

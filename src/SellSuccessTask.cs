@@ -15,8 +15,7 @@ namespace CryptoKing
 		protected override void OnExecute()
 		{
 			// Example: priceSold 120 produces "...earned 120 of King Coin."
-			string msg = "Awesome! You just made your first selling and you have earned " + priceSold.value + " of King Coin.";
-			msgContainer.value = msg;
+			msgContainer.value = "Awesome! You just made your first selling and you have earned " + priceSold.value + " of King Coin.";
 		
 			EndAction(true);
 		}

@@ -86,9 +86,7 @@ namespace CryptoKing
 			}
 
 			//Get crypto rate from data collection
-			float currentRate;
-			GraphData data = dataCollection[cryptoID];
-			currentRate = data.Rate;
+			float currentRate = dataCollection[cryptoID].Rate;
 
 			// Example: 2 coins at a rate of 300 cost 600.
 			float cost = amount * currentRate;
@@ -135,9 +133,7 @@ namespace CryptoKing
 			}
 
 			//Get crypto rate from data collection
-			float currentRate;
-			GraphData data = dataCollection[cryptoID];
-			currentRate = data.Rate;
+			float currentRate = dataCollection[cryptoID].Rate;
 
 			float amountAsCash = amount * currentRate;
 			float cryptoWalletAmount = wallet.ContainsItem(cryptoID) ? wallet[cryptoID].TotalAmount : 0;

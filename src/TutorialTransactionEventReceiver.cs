@@ -73,7 +73,7 @@ namespace CryptoKing
 		private void SellSuccessReceived(float transactionCost)
 		{
 			// Sets the blackboard before invoking the event, so listeners read the new value.
-			bb.SetValue(variableName, (float)transactionCost);
+			bb.SetValue(variableName, transactionCost);
 
 			if(OnSellSuccess!=null)
 				OnSellSuccess.Invoke(transactionCost);

@@ -20,10 +20,9 @@ namespace CryptoKing
         /// </summary>
         public void UpdateDisplay (string currentRate)
         {
-            var displayText = string.Empty;
             this.currentRate = currentRate;
 
-            displayText = currentRate + " = 1 " + this.activeRateID.Value;
+            var displayText = currentRate + " = 1 " + this.activeRateID.Value;
 
             this.OnDisplayUpdated?.Invoke (displayText);
         }

@@ -33,8 +33,7 @@ namespace CryptoKing
         /// </summary>
         public void UpdateHeader (string cryptoID)
         {
-            var header = this.currencyCollection [cryptoID].header;
-            this.imgHeader.sprite = header;
+            this.imgHeader.sprite = this.currencyCollection [cryptoID].header;
             this.txtHeader.color = this.currencyCollection [cryptoID].textColor;
         }
     }

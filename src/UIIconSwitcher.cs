@@ -64,8 +64,7 @@ namespace CryptoKing
         private void ActiveCryptoUpdated(string id)
         {
             // The id must exist in the collection, since its icon is read directly.
-            CurrencyDetail data = currencyCollection[id];
-            this.iconImage.sprite = data.icon;
+            this.iconImage.sprite = currencyCollection[id].icon;
         }
 
         #endregion

@@ -45,8 +45,7 @@ namespace CryptoKing
         /// </summary>
         public void SetCurrentValueVariable()
         {
-			var percentage = GetCurrentValue();
-			this.currentValue.SetValueWithNotification(percentage);
+			this.currentValue.SetValueWithNotification(GetCurrentValue());
         }
 
 		public void SetCurrentValue(float value)
@@ -60,8 +59,7 @@ namespace CryptoKing
 		/// </summary>
 		public void SetMaxValue()
         {
-			float maxValue = this.maxValue.Value;
-			SetMaxValue(maxValue);
+			SetMaxValue(this.maxValue.Value);
         }
 
 		public void SetMaxValue(float maxValue)
@@ -71,8 +69,7 @@ namespace CryptoKing
 
 		public void SetMinValue()
 		{
-			float minValue = this.minValue.Value;
-			SetMinValue(minValue);
+			SetMinValue(this.minValue.Value);
         }
 
 		public void SetMinValue(float minValue)
