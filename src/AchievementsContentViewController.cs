@@ -74,7 +74,7 @@ namespace CryptoKing
 				achievements.ForEach((IAchievement achievement) =>
 				{
 					// Rows are matched by ID; achievements without a matching row are skipped.
-					AchievementsContentViewItemController item = items.FindItemByLoopAscending((treeItem) => treeItem.AchievementID.Equals(achievement.id));
+					AchievementsContentViewItemController item = items.FindItemByLoopAscending((row) => row.AchievementID.Equals(achievement.id));
 					if (item != null)
 					{
 						AchievementsItem data = this.data[item.AchievementID];

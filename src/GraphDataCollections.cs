@@ -25,13 +25,13 @@ namespace CryptoKing
             rawJsonDatas.LoopAscending((index, rawData) =>
             {
                 // The last raw entry goes to index 0: with 3 entries, raw index 0 goes to slot 2.
-                var graphData = collections[lastIndex - index] = CreateInstance<GraphDataCollection>();
+                var collection = collections[lastIndex - index] = CreateInstance<GraphDataCollection>();
 
                 // TimeStamp is counted in seconds from the epoch and turned into local time.
                 var rawDataDate = DateConstants.EpochDate.AddSeconds(rawData.TimeStamp).ToLocalTime();
                 // The validity is left at 0, so these snapshots count as valid only within their
                 // own second.
-                graphData.UpdateGraphDataCollection(rawData.JsonData, rawDataDate);
+                collection.UpdateGraphDataCollection(rawData.JsonData, rawDataDate);
             });
 
             if (OnCollectionsUpdated != null)

@@ -13,9 +13,9 @@ namespace CryptoKing
         {
             this.eventListeners.ForEach
             (
-                el =>
+                currencySwitcher =>
                 {
-                    el.ActivateCurrency (cryptoID);
+                    currencySwitcher.ActivateCurrency (cryptoID);
                 }
             );
         }

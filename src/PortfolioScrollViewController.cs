@@ -5,7 +5,7 @@ namespace CryptoKing
     [RequireComponent (typeof(UnityEngine.UI.ScrollRect))]
     public class PortfolioScrollViewController : MonoBehaviour
     {
-        [Header ("Required Fiedls")]
+        [Header ("Required Fields")]
         [SerializeField]
         private UnityEngine.UI.ScrollRect myScrollRect;
 

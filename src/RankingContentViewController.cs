@@ -137,14 +137,13 @@ namespace CryptoKing
 				leaderboardsEntries.LoopAscending((int index, PlayerLeaderboardEntry entry) => 
 				{
 					var rankingItem = items[index] = SpawnItem(entry);
-					// Despite the name this is the top inset: row 2 with height 100 and spacing 10
-					// starts at 230.
-					float xStartPos = itemHeight * index + itemSpacing * (index + 1);
+					// The top inset: row 2 with height 100 and spacing 10 starts at 230.
+					float yPos = itemHeight * index + itemSpacing * (index + 1);
 
 					rankingItem.RectTransform.SetParent(myTransform, false);
 
 					// Set position from the top edge.
-					rankingItem.RectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, xStartPos, this.itemHeight);
+					rankingItem.RectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, yPos, this.itemHeight);
 					// Set size.
 					rankingItem.RectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, this.itemHeight);
 				});	

@@ -50,8 +50,7 @@ namespace CryptoKing
 			// value only serves as a starting value.
 			MaxCost = item.TotalAmount;
 
-			// This is the coin's current rate, not a flag.
-			float hasBitcoin = dataCollection[cryptoID.Value].Rate;
+			float currentRate = dataCollection[cryptoID.Value].Rate;
 
 			//Assign Input Value
 			float currentValue = 0;
@@ -65,7 +64,7 @@ namespace CryptoKing
 				currentValue = inputCount;
 
 			//Get price of the count.
-			currentValue *= hasBitcoin;
+			currentValue *= currentRate;
 
 			//Normalize to total wallet price
 			currentValue /= TotalWalletPrice.Value;
