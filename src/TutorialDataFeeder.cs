@@ -127,13 +127,10 @@ namespace CryptoKing
 
 		private IEnumerator GenerateRandomData(float interval)
 		{
-			float rate = 0;
-
 			// Checked once per cycle, so clearing the flag ends the loop after the current wait.
 			while (isGenerating)
 			{
-				rate = GetRandomRate();
-				UpdateCollection(rate);
+				UpdateCollection(GetRandomRate());
 				yield return new WaitForSeconds(interval);
 			}
 		}
